@@ -1,0 +1,60 @@
+using System.Collections;
+using UnityEngine;
+
+public class BarrelsLimitPosition : MonoBehaviour
+{
+    private Rigidbody[] barrrelsRB;
+
+    private float duration;
+
+
+    private GameManager gameManager;
+
+    void Update()
+    {
+        ControllingPositionY();
+    }
+
+    IEnumerator Start()
+    {
+        // Waits one second per child before the rigidbodies are collected.
+        duration = this.transform.childCount;
+
+        yield return new WaitForSeconds(duration);
+        SetField();
+    }
+
+    private void SetField()
+    {
+        barrrelsRB = new Rigidbody[this.transform.childCount];
+
+        for (int i = 0; i < this.transform.childCount; i++)
+        {
+            barrrelsRB[i] = this.transform.GetChild(i).GetComponent<Rigidbody>();
+        }
+
+        gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
+
+    }
+
+    private void ControllingPositionY()
+    {
+        for (int i = 0; i < this.transform.childCount; i++)
+        {
+            // A fall is judged by local y below -30, relative to this parent.
+            if (this.transform.GetChild(i).transform.localPosition.y < -30)
+            {
+                // Made kinematic so the barrel stays where it is placed.
+                barrrelsRB[i].isKinematic = true;
+                barrrelsRB[i].velocity = Vector3.zero;
+
+                // Each fallen barrel goes 5 units further on every axis than the last one, e.g.
+                // from (0,0,0) to (5,5,5), then (10,10,10).
+                barrrelsRB[i].transform.position = new Vector3(gameManager.LastPositionY.x + 5, gameManager.LastPositionY.y + 5, gameManager.LastPositionY.z + 5);
+
+                gameManager.LastPositionY = barrrelsRB[i].transform.position;
+
+            }
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections;
+using LevelEditorRoad;
+
+public class LevelCreator : MonoBehaviour {
+
+    private GameObject garbage;
+	// Use this for initialization
+	void Awake () {
+        garbage = GameObject.Find("Garbage");
+        StartCoroutine(SpawnChildren());
+	}
+
+    private IEnumerator SpawnChildren()
+    {
+        var drawMesh = gameObject.GetComponentsInChildren<DrawMesh>();
+        for (int nth = 0; nth < drawMesh.Length; ++nth)
+        {
+            if (drawMesh[nth].isFlying)
+            {
+                SetWaypointsPosition(drawMesh[nth].SpawnMesh(), drawMesh[nth]);
+            }
+            else
+            {
+                GameObject go = drawMesh[nth].SpawnMesh();
+            }
+
+            drawMesh[nth].transform.SetParent(garbage.transform);
+            drawMesh[nth].gameObject.SetActive(false);
+            yield return new WaitForSeconds(0.12f);
+        }
+        Camera.main.GetComponent<FollowWaypoint>().StartFollow = true;
+        
+    }
+
+    private void SetWaypointsPosition(GameObject flyObject, DrawMesh drawmesh)
+    {
+        Transform wayPoints =  flyObject.transform.FindChild("FlyingWaypoints").transform;
+        wayPoints.GetChild(0).transform.localPosition = new Vector3(-drawmesh.waypointMax, 
+            wayPoints.GetChild(0).transform.localPosition.y, wayPoints.GetChild(0).transform.localPosition.z);
+        wayPoints.GetChild(1).transform.localPosition = new Vector3(drawmesh.waypointMax,
+            wayPoints.GetChild(1).transform.localPosition.y, wayPoints.GetChild(1).transform.localPosition.z);
+    }
+}

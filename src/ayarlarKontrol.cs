@@ -1,0 +1,152 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class ayarlarKontrol : MonoBehaviour {
+
+    int sesPrefs, muzikPrefs;
+
+    Transform panelOBJ;
+
+    public Sprite[] acikKapaliSprite, panelSprite;
+
+    Vector2 pos1, pos2;
+
+    public Color aktif, deaktif;
+
+    AudioSource sesKaynagi;
+
+	void OnEnable()
+	{
+        sesKaynagi = GameObject.Find("menuKontrol").GetComponent<AudioSource>();
+
+        panelOBJ = transform.GetChild(1).transform;
+
+        pos1 = panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition;
+        pos2 = panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition;
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+        sesPrefs = PlayerPrefs.GetInt("ses");
+        muzikPrefs = PlayerPrefs.GetInt("muzik");
+
+	    if(muzikPrefs == 0){
+
+            panelOBJ.transform.GetChild(0).GetComponent<Image>().sprite = panelSprite[0];
+            panelOBJ.transform.GetChild(0).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[0];
+            pos1.x = -75;
+            panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition = pos1;
+        } if(sesPrefs == 0){
+            panelOBJ.transform.GetChild(1).GetComponent<Image>().sprite = panelSprite[0];
+            panelOBJ.transform.GetChild(1).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[0];
+            pos2.x = -75;
+            panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition = pos2;
+        }
+
+        if (muzikPrefs == 1)
+        {
+
+            panelOBJ.transform.GetChild(0).GetComponent<Image>().sprite = panelSprite[1];
+            panelOBJ.transform.GetChild(0).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[1];
+            pos1.x = 75;
+            panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition = pos1;
+        }
+        if (sesPrefs == 1) {
+
+            panelOBJ.transform.GetChild(1).GetComponent<Image>().sprite = panelSprite[1];
+            panelOBJ.transform.GetChild(1).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[1];
+            pos2.x = 75;
+            panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition = pos2;
+        }
+
+        if(PlayerPrefs.GetInt("birim") == 0){
+
+            panelOBJ.transform.GetChild(2).GetChild(0).GetComponent<Button>().image.color = aktif;
+            panelOBJ.transform.GetChild(2).GetChild(1).GetComponent<Button>().image.color = deaktif;
+        }if(PlayerPrefs.GetInt("birim") == 1){
+
+            panelOBJ.transform.GetChild(2).GetChild(0).GetComponent<Button>().image.color = deaktif;
+            panelOBJ.transform.GetChild(2).GetChild(1).GetComponent<Button>().image.color = aktif;
+        }
+
+        if (PlayerPrefs.GetInt("dil") == 0)
+        {
+
+            panelOBJ.transform.GetChild(3).GetChild(0).GetComponent<Button>().image.color = aktif;
+            panelOBJ.transform.GetChild(3).GetChild(1).GetComponent<Button>().image.color = deaktif;
+            
+        }
+        if(PlayerPrefs.GetInt("dil") == 1){
+            panelOBJ.transform.GetChild(3).GetChild(0).GetComponent<Button>().image.color = deaktif;
+            panelOBJ.transform.GetChild(3).GetChild(1).GetComponent<Button>().image.color = aktif;
+        }
+                
+	}
+
+    public void muzikBasildi(){
+
+        sesKaynagi.Play();
+
+        if(PlayerPrefs.GetInt("muzik") == 0){
+
+            PlayerPrefs.SetInt("muzik", 1);
+            
+        } else if(PlayerPrefs.GetInt("muzik") == 1){
+
+            PlayerPrefs.SetInt("muzik", 0);
+        }
+        
+    }
+
+    public void sesBasildi(){
+
+        sesKaynagi.Play();
+
+        if(PlayerPrefs.GetInt("ses") == 0){
+
+            PlayerPrefs.SetInt("ses", 1);
+            
+        } else if(PlayerPrefs.GetInt("ses") == 1){
+
+            PlayerPrefs.SetInt("ses", 0);
+        }
+        
+    }
+
+    public void carpiBasildi(){
+
+        sesKaynagi.Play();
+        gameObject.SetActive(false);
+    }
+
+
+    public void ingilizceBasildi(){
+
+        sesKaynagi.Play();
+        PlayerPrefs.SetInt("dil", 0);
+        Localization.instance.currentLanguage = "English";
+        
+        
+    }
+
+    public void turkceBasildi(){
+        sesKaynagi.Play();
+        PlayerPrefs.SetInt("dil", 1);
+        Localization.instance.currentLanguage = "Turkish";
+        
+    }
+
+    public void metrikBasildi(){
+        sesKaynagi.Play();
+        PlayerPrefs.SetInt("birim", 0);
+
+    }
+
+    public void usBasildi(){
+        sesKaynagi.Play();
+        PlayerPrefs.SetInt("birim", 1);
+
+    }
+}
