@@ -1,4 +1,5 @@
 using UnityEngine;
+using GUIAnimator;
 
 public class AnimKontrolOyun : MonoBehaviour {
     public GEAnim[] oyunIcı;

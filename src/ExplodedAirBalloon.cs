@@ -99,7 +99,7 @@ public class ExplodedAirBalloon : ExplodedObjects {
                     gameManager.explodedTimesNumber [counter].score = 0;
                 }
 
-                if (gameInfo.SelectedGameMode == GameInfo.GameMode.SinglePlayer) {
+                if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
                     gameManager.explodedTimesNumber [counter].score += score;
                 }
 
@@ -166,7 +166,7 @@ public class ExplodedAirBalloon : ExplodedObjects {
         return rndPoint;
     }
     private void GivePoint(int rndPoint) {
-        if (gameInfo.SelectedGameMode == GameInfo.GameMode.SinglePlayer) {
+        if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
             gameManager.Score += rndPoint;
         }
 

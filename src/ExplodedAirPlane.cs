@@ -126,7 +126,7 @@ public class ExplodedAirPlane : ExplodedObjects {
                     gameManager.explodedTimesNumber [counter].score = 0;
                 }
 
-                if (gameInfo.SelectedGameMode == GameInfo.GameMode.SinglePlayer) {
+                if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
                     gameManager.explodedTimesNumber [counter].score += score;
                 }
 
@@ -196,7 +196,7 @@ public class ExplodedAirPlane : ExplodedObjects {
         return rndPoint;
     }
     private void GivePoint(int rndPoint) {
-        if (gameInfo.SelectedGameMode == GameInfo.GameMode.SinglePlayer) {
+        if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
             gameManager.Score += rndPoint;
         }
 

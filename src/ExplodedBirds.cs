@@ -164,7 +164,7 @@ public class ExplodedBirds : ExplodedObjects {
                     gameManager.explodedTimesNumber[i].score = 0;
                 }
 
-                if (gameInfo.SelectedGameMode == GameInfo.GameMode.FreeWay) {
+                if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
                     gameManager.explodedTimesNumber[i].score += score;
                 }
                 else if (gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeSinglePlayer || gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeMultiPlayer) {
@@ -252,7 +252,7 @@ public class ExplodedBirds : ExplodedObjects {
 
     private void GivePoint(int rndPoint) {
 
-        if (gameInfo.SelectedGameMode == GameInfo.GameMode.FreeWay) {
+        if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
             gameManager.Score += rndPoint;
 
         }

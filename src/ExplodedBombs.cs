@@ -120,7 +120,7 @@ public class ExplodedBombs : ExplodedObjects {
                     gameManager.explodedTimesNumber[i].score = 0;
                 }
 
-                if (gameInfo.SelectedGameMode == GameInfo.GameMode.FreeWay) {
+                if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
                     gameManager.explodedTimesNumber[i].score += score;
                 }
                 else if (gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeSinglePlayer || gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeMultiPlayer) {
@@ -217,7 +217,7 @@ public class ExplodedBombs : ExplodedObjects {
 
     private void GivePoint(int rndPoint) {
 
-        if (gameInfo.SelectedGameMode == GameInfo.GameMode.FreeWay) {
+        if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
             gameManager.Score += rndPoint;
 
         }

@@ -139,7 +139,7 @@ public class ExplodedCars : ExplodedObjects {
                     gameManager.explodedTimesNumber[i].score = 0;
                 }
 
-                if (gameInfo.SelectedGameMode == GameInfo.GameMode.FreeWay) {
+                if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
                     gameManager.explodedTimesNumber[i].score += score;
                 }
                 else if (gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeSinglePlayer || gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeMultiPlayer) {
@@ -213,7 +213,7 @@ public class ExplodedCars : ExplodedObjects {
 
     private void GivePoint(int rndPoint) {
 
-        if (gameInfo.SelectedGameMode == GameInfo.GameMode.FreeWay) {
+        if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode) {
             gameManager.Score += rndPoint;
 
         }

@@ -3,6 +3,11 @@ using System.Text;
 using UnityEngine.UI;
 using GooglePlayGames;
 
+[System.Serializable]
+public class RegionLevels
+{
+}
+
 public class GameCreator : MonoBehaviour {
 	private GameManager gameManager;
 	private CarControl car;
@@ -53,7 +58,7 @@ public class GameCreator : MonoBehaviour {
 	}
 
 	private void SelectModeControlling(){
-		if(gameInfo.SelectedGameMode == GameInfo.GameMode.Level){
+		if(gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode){
 			CreateLevel();
 		}if(gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeSinglePlayer){
 			CreateChallengeSinglePlayer();

@@ -5,7 +5,14 @@ using UnityEngine.Advertisements;
 using System.Collections;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Nextpeer.Unity;
+
+[Serializable]
+public class ExplodedTimesNumber
+{
+    public string typeName;
+    public int value;
+    public int? score;
+}
 
 /// <summary>
 /// Game manager.
@@ -176,7 +183,7 @@ public class GameManager : MonoBehaviour
         Invoke("CalculateRequireLevelPoints", 5f); 
         StartCoroutine(CheckInternetAccess());
 
-        if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode && gameInfo.SelectedLevelRegion == GameInfo.LevelRegions.Library && gameInfo.SelectedLevel == 1)
+        if (gameInfo.SelectedGameMode == GameInfo.GameMode.LevelMode && gameInfo.SelectedLevelRegion == GameInfo.LevelRegion.Grass && gameInfo.SelectedLevel == 1)
             InvokeRepeating("TutorialGame", 0.01f, 0.01f);
     }
 

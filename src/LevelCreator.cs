@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using LevelEditorRoad;
 
 public class LevelCreator : MonoBehaviour {
 

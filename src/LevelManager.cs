@@ -1,5 +1,10 @@
 using UnityEngine;
 
+[System.Serializable]
+public class LevelInformation
+{
+}
+
 public class LevelManager : MonoBehaviour {
 
 

@@ -16,7 +16,7 @@ public class MenuClickManager : MonoBehaviour
     {
         menuClickSoundSource.Play();
 
-        gameInfo.SelectedGameMode = GameInfo.GameMode.Level;
+        gameInfo.SelectedGameMode = GameInfo.GameMode.LevelMode;
         menuMainObjects[0].SetActive(false);
         StartCoroutine(CarAnimation(menuObject));
     }
