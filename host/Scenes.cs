@@ -510,24 +510,25 @@ public static class Scenes
         return root;
     }
 
-    static GameObject Car() { return Exploding<ExplodedCars>("Car", false); }
-    static GameObject Bomb() { return Exploding<ExplodedBombs>("Bomb", false); }
+    /// <summary>The exploding objects, as the level scenes hold them (the tests add more).</summary>
+    public static GameObject Car() { return Exploding<ExplodedCars>("Car", false); }
+    public static GameObject Bomb() { return Exploding<ExplodedBombs>("Bomb", false); }
 
-    static GameObject Balloon()
+    public static GameObject Balloon()
     {
         GameObject balloon = Exploding<ExplodedAirBalloon>("Balloon", false);
         balloon.transform.GetChild(0).GetComponent<Rigidbody>().isKinematic = true;
         return balloon;
     }
 
-    static GameObject Bird()
+    public static GameObject Bird()
     {
         GameObject bird = Exploding<ExplodedBirds>("Bird", true);
         Obj("Wings", bird.transform.GetChild(0), typeof(Animation));
         return bird;
     }
 
-    static GameObject Plane()
+    public static GameObject Plane()
     {
         GameObject plane = Exploding<ExplodedAirPlane>("Plane", true);
         Transform body = plane.transform.GetChild(0);
