@@ -41,7 +41,7 @@ public class CheckLevelMenu : MonoBehaviour
             for (int j = 0; j < 3; j++)
             {
                 string paneName = levelButtonsPanelObject.name + "/" + levelButtonsPanelObject.GetChild(i).name + "/Stars"; //ör LevelsMenu/LevelButtonsPanel/LevelButton/Stars
-                Transform star =GameObject.Find(paneName).transform;
+                Transform star =levelButtonsPanelObject.parent.FindChild(paneName);
                 star.GetChild(j).GetComponent<Image>().sprite = emptyStarSprite;
             }
         }
@@ -57,7 +57,7 @@ public class CheckLevelMenu : MonoBehaviour
             for (int j = 0; j < (int)totalLevelStars; j++)                 //yıldızlara gidene kadar for döngüsü               
             {
                 string paneName = levelButtonsPanelObject.name + "/" + levelButtonsPanelObject.GetChild(i).name + "/Stars"; //ör LevelsMenu/LevelButtonsPanel/LevelButton/Stars
-                Transform star = GameObject.Find(paneName).transform;
+                Transform star = levelButtonsPanelObject.parent.FindChild(paneName);
                 star.GetChild(j).GetComponent<Image>().sprite = filledStarSprite;
             }
 
