@@ -239,7 +239,7 @@ public static class Scenes
 
     public static readonly string[] ExplodedTypes = { "ExplodedCars", "ExplodedBombs", "ExplodedBirds", "ExplodedAirBalloon", "ExplodedAirPlane" };
 
-    static void BuildGame()
+    public static void BuildGame()
     {
         Managers();
         Obj("SpawnLevel", Obj("SceneObjects").transform);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -189,7 +188,7 @@ public class HelperScriptTests : GameTest
     {
         Host.RegisterScene("TestGame", () =>
         {
-            typeof(Scenes).GetMethod("BuildGame", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            Scenes.BuildGame();
             Host.SetField(UnityEngine.Object.FindObjectOfType<GameCreator>(), "testGame", true);
             GameObject info = GameObject.Find("GameInfo");
             info.GetComponent<GameInfo>().SelectedGameMode = GameInfo.GameMode.ChallengeSinglePlayer;
