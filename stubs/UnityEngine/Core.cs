@@ -27,7 +27,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get; private set; }
+        public static float time { get { return (float)exactTime; } }
+        // Unity keeps its clock in double: a float would stop counting at a tiny time scale.
+        internal static double exactTime;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
@@ -38,12 +40,12 @@ namespace UnityEngine
         {
             unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
-            time += deltaTime;
+            exactTime += (double)seconds * timeScale;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = 0f;
+            exactTime = deltaTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }

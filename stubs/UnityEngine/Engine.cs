@@ -253,7 +253,7 @@ namespace UnityEngine
                 c.waitFor = top.Current;
                 c.waitFrame = Frame;
                 if (c.waitFor is WaitForSeconds w)
-                    c.resumeAt = Time.time + w.seconds;
+                    c.resumeAt = Time.exactTime + w.seconds;
                 return;
             }
         }
@@ -270,7 +270,7 @@ namespace UnityEngine
                 return false;
             switch (c.waitFor)
             {
-                case WaitForSeconds w: return Time.time >= c.resumeAt;
+                case WaitForSeconds w: return Time.exactTime >= c.resumeAt;
                 case Coroutine other: return other.done;
                 case AsyncOperation op: return op.isDone;
                 case WWW www: return www.isDone;

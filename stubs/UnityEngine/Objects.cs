@@ -302,7 +302,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal int waitFrame;
-        internal float resumeAt;
+        internal double resumeAt;
         internal bool done;
     }
 
