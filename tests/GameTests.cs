@@ -256,7 +256,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void HitObjectsActByTypeBombsPushNeighboursAndGoPlanesFallThenExplodeBirdsSpareTheCar()
+    public void HitObjectsActByTypeBombsPushNeighboursAndGoLikeBalloonsPlanesFallThenExplodeBirdsSpareTheCar()
     {
         Play();
         ExplodedBombs bomb = Object.FindObjectOfType<ExplodedBombs>();
@@ -271,6 +271,9 @@ public class GameTests : GameTest
         Assert.False(bomb.GetComponent<MeshRenderer>().enabled || bomb.GetComponent<Collider>().enabled);
         Assert.True(Until(() => bomb.transform.parent.parent.name == "Garbage", 1.5f));
         Assert.False(bomb.transform.parent.gameObject.activeSelf);
+        ExplodedAirBalloon balloon = Object.FindObjectOfType<ExplodedAirBalloon>();
+        Enter(balloon);
+        Assert.True(Until(() => balloon.transform.parent.parent.name == "Garbage", 1.5f));
 
         ExplodedAirPlane plane = Object.FindObjectOfType<ExplodedAirPlane>();
         CameraShake shake = Cam.GetComponent<CameraShake>();
