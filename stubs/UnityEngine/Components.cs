@@ -20,12 +20,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 centerOfMass { get; set; }
 
@@ -69,13 +67,10 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
 
     public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { }
-    public class MeshCollider : Collider { }
 
     public struct JointSpring
     {
@@ -176,9 +171,7 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
         public int pixelHeight { get { return Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public static Camera main
@@ -209,7 +202,6 @@ namespace UnityEngine
 
     public class Sprite : Object { }
     public class AudioClip : Object { }
-    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -327,7 +319,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool loop { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }

@@ -31,21 +31,18 @@ namespace UnityEngine
         // Unity keeps its clock in double: a float would stop counting at a tiny time scale.
         internal static double exactTime;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get { return Engine.Frame; } }
 
         internal static void Advance(float seconds)
         {
-            unscaledDeltaTime = seconds;
             deltaTime = seconds * timeScale;
             exactTime += (double)seconds * timeScale;
         }
 
         internal static void Reset()
         {
-            exactTime = deltaTime = unscaledDeltaTime = 0f;
+            exactTime = deltaTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
@@ -53,14 +50,10 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -101,7 +94,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public static class Application
@@ -148,10 +140,7 @@ namespace UnityEngine
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Values[key] = value; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Random
@@ -175,7 +164,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Host.Write("Warning: " + message); }
         public static void LogError(object message) { Host.Write("Error: " + message); }
         public static void LogException(Exception exception) { Host.Write("Exception: " + exception); }
     }
@@ -215,7 +203,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             task = Fetch(url);
         }
 
@@ -236,7 +223,6 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
         public string error { get; private set; }
         public string text { get; private set; }

@@ -434,7 +434,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
             go.tag = source.tag;
-            go.layer = source.layer;
             go.isStatic = source.isStatic;
             if (!source.activeSelf)
                 go.SetActive(false);

@@ -41,13 +41,6 @@ namespace UnityEngine
             return original is GameObject ? clone : clone.GetComponent(original.GetType());
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject clone = Engine.Clone(source, source.transform.position, source.transform.rotation);
-            return original is GameObject ? clone as T : clone.GetComponent(original.GetType()) as T;
-        }
-
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go)
@@ -92,8 +85,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -103,11 +94,8 @@ namespace UnityEngine
         Transform transformValue;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool isStatic { get; set; }
         public Transform transform { get { return transformValue; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -144,8 +132,6 @@ namespace UnityEngine
             activeSelfValue = value;
             Engine.ActivationChanged(this, before);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -207,7 +193,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
+        public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy)
                 return;
@@ -240,12 +226,6 @@ namespace UnityEngine
             return Engine.Objects.FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
         }
 
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.Objects.Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-        }
     }
 
     public class Component : Object
@@ -267,7 +247,6 @@ namespace UnityEngine
             set { owner.tag = value; }
         }
 
-        public bool CompareTag(string t) { return owner.tag == t; }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
@@ -324,15 +303,6 @@ namespace UnityEngine
             coroutines.Clear();
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-                coroutines.Remove(routine);
-            }
-        }
-
         public void Invoke(string methodName, float time)
         {
             invokes.Add(new Engine.Invocation { method = methodName, at = Time.time + time, rate = -1f });
@@ -345,12 +315,7 @@ namespace UnityEngine
 
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
-
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -476,27 +441,12 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
+        public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-                localRotation = localRotation * q;
-            else
-                rotation = q * rotation;
-        }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
@@ -504,6 +454,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get; set; }
     }
 }
