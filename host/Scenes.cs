@@ -378,7 +378,8 @@ public static class Scenes
         camera.tag = "MainCamera";
         camera.transform.localPosition = At(100, 5);
         camera.GetComponent<SmoothFollow2D>().enabled = false;
-        Set(camera.GetComponent<FollowWaypoint>(), "speedX", 30f);
+        // Slow enough that the intro ends after GameManager counts the required points (5 s in): no object is hit before.
+        Set(camera.GetComponent<FollowWaypoint>(), "speedX", 6f);
         Set(camera.GetComponent<FollowWaypoint>(), "speedY", 1f);
         rig.AddComponent<TouchCameraMove>();
 

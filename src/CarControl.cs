@@ -611,7 +611,7 @@ public class CarControl : MonoBehaviour
             float randomRangeY = Random.Range(-1f, 1f);
 
             direction1 = new Vector2(randomRangeX * 360, randomRangeY * 360);
-            direction1.Normalize();
+            direction1 = direction1.normalized;
 
             float directionAngle = Vector2.Angle(direction1, Vector2.right);
             windPower = Random.Range(10, 50);

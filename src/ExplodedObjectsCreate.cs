@@ -6,7 +6,6 @@ public class ExplodedObjectsCreate : MonoBehaviour {
 
 	private IEnumerator Start () {
 		soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
-		soundManager.ChangedScene();
 
 		for (int i = 0; i < transform.childCount; i++) {
 			for (int j = 0; j < transform.GetChild(i).childCount; j++) {
@@ -14,6 +13,7 @@ public class ExplodedObjectsCreate : MonoBehaviour {
 				yield return new WaitForSeconds (0.08f);
 			}
 		}
+		soundManager.ChangedScene();
 		Camera.main.GetComponent<FollowWaypoint>().StartFollow = true;
 	}
 }

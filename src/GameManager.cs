@@ -500,6 +500,7 @@ public class GameManager : MonoBehaviour
         else
         {
             gameInfo.TemporaryScore += ChallengeScoreThisLevel;
+            Score += ChallengeScoreThisLevel;
             ChallengeMultiplayerModeFinishUI(false);
             StartCoroutine(RestartGame(3f));
         }

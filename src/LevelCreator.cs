@@ -28,6 +28,7 @@ public class LevelCreator : MonoBehaviour {
             drawMesh[nth].gameObject.SetActive(false);
             yield return new WaitForSeconds(0.12f);
         }
+        GameObject.Find("SoundManager").GetComponent<SoundManager>().ChangedScene();
         Camera.main.GetComponent<FollowWaypoint>().StartFollow = true;
         
     }

@@ -90,7 +90,7 @@ public class benzinSistemi : MonoBehaviour {
 
     void baslangicZaman(){
 
-        DateTime zaman1 = Convert.ToDateTime(PlayerPrefs.GetString("sonZaman"));
+        DateTime zaman1 = Convert.ToDateTime(PlayerPrefs.GetString("sonZaman", DateTime.Now.ToString()));
 
        double gecenZaman = (DateTime.Now - zaman1).TotalSeconds;
 

@@ -67,10 +67,9 @@ public class GameTests : GameTest
         return Object.FindObjectsOfType<ExplodedBombs>();
     }
 
-    // Hits the given bombs once the required points are counted (5 s in), then ends on platform 2 at rest.
+    // Hits the given bombs (the required points were counted before the intro ended), then ends on platform 2 at rest.
     static void FinishWith(params ExplodedBombs[] hits)
     {
-        Host.Run(3f);
         foreach (ExplodedBombs bomb in hits)
         {
             Enter(bomb);
@@ -127,12 +126,13 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void RegionSetUpGivesAsphaltWindAndLeafRainAndSnowySnow()
+    public void RegionSetUpGivesAsphaltAUnitWindAndLeafRainAndSnowySnow()
     {
         LoadGame(LevelMode, Asphalt, 2);
         Assert.True(Shown("WindPanel") && Shown("LeafRain") && !Shown("Snow"));
         Image arrow = Get<Image>("Canvas/WindPanel/WindDirectionImage");
         Vector2 wind = Car.direction1;
+        Assert.Equal(1f, wind.magnitude, 3);
         Assert.Equal(((float)(Math.Atan2(wind.y, wind.x) * 180 / Math.PI) + 360f) % 360f, arrow.transform.eulerAngles.z, 2);
         Assert.Equal(Car.windPower + 25f, arrow.rectTransform.sizeDelta.x);
         Assert.InRange(Car.windPower, 10f, 49f);
@@ -299,8 +299,9 @@ public class GameTests : GameTest
     [Fact]
     public void LevelEndAfterTwoOfFourBombsGivesThreeStarsTheWinPanelAndTheStatistics()
     {
-        Play();
+        LoadGame(LevelMode, Grass, 2);
         ExplodedBombs[] bombs = FourBombs();
+        Drive();
         FinishWith(bombs[0], bombs[1]);
 
         Assert.Equal(3, FilledStars());
@@ -319,17 +320,20 @@ public class GameTests : GameTest
     public void LevelStarsKeepTheBestAndNoStarIsGameOverWithAnAdEveryMaxNumberFinishes()
     {
         Scenes.SetStars("Grass", 2, 3);
-        Play();
+        LoadGame(LevelMode, Grass, 2);
+        ExplodedBombs[] bombs = FourBombs();
+        Drive();
         AdsManager ads = GameObject.Find("AdsManager").GetComponent<AdsManager>();
         ads.RemainingNumberForShowAds = 2;
-        FinishWith(FourBombs()[0]);
+        FinishWith(bombs[0]);
         Assert.Equal(1, FilledStars());
         Assert.Equal(3, ObscuredPrefs.GetInt("Grasslevel1stars"));
         Assert.Equal(3, ads.RemainingNumberForShowAds);
         Assert.DoesNotContain("Advertisement.Show video", Host.Log);
 
-        Play();
+        LoadGame(LevelMode, Grass, 2);
         FourBombs();
+        Drive();
         FinishWith();
         Assert.Equal(0, FilledStars());
         Assert.Equal("Game Over", TextOf("LevelFinish/ResultText"));
@@ -337,6 +341,20 @@ public class GameTests : GameTest
         Assert.False(Shown("Buttons/nextLevel") || Shown("Buttons/statisticsButton"));
         Assert.Contains("Advertisement.Show video", Host.Log);
         Assert.Equal(0, ads.RemainingNumberForShowAds);
+    }
+
+    [Fact]
+    public void ALevelPlayedAsSoonAsTheGasTurnsOnRequiresThePointsOfAllItsObjects()
+    {
+        LoadGame(LevelMode, Snowy, 8);
+        GameManager m = Manager;
+        m.explodedBombsRandomRange = new[] { 100, 101 };
+        m.explodedCarsRandomRange = m.explodedBirdsRandomRange = m.explodedAirBalloonRandomRange = m.explodedAirPlaneRandomRange = new[] { 0, 25 };
+        Drive();
+        Host.PointerDown(Gas.gameObject);
+        FinishWith(Bomb); // the earliest hit: the bomb is gone to Garbage 1.3 s later
+
+        Assert.Equal(2, FilledStars()); // 100 of 51 + 4 x 25; without the bomb's 51 it would be 3 stars
     }
 
     [Fact]
@@ -359,20 +377,23 @@ public class GameTests : GameTest
     // ---------------------------------------------------------------- jobs 23, 24
 
     // The level's bomb gives 1000 (10 in a challenge) and its car, not hit, adds to the required points.
-    static ExplodedBombs OneBomb(int car = 0)
+    static void OneBomb(int car = 0)
     {
         GameManager m = Manager;
         m.explodedBombsRandomRange = new[] { 1000, 1001 };
         m.explodedCarsRandomRange = new[] { car, car + 1 };
         m.explodedBirdsRandomRange = m.explodedAirBalloonRandomRange = m.explodedAirPlaneRandomRange = new[] { 0, 0 };
-        return Object.FindObjectOfType<ExplodedBombs>();
     }
+
+    static ExplodedBombs Bomb { get { return Object.FindObjectOfType<ExplodedBombs>(); } }
 
     [Fact]
     public void ChallengeLevelWithHalfTheRequiredPointsShowsTheEarnedScoreAndPlaysAnotherLevel()
     {
-        Play(ChallengeSinglePlayer);
-        FinishWith(OneBomb(2996)); // 501 + 1499 need 20: 10 is half
+        LoadGame(ChallengeSinglePlayer, Grass, 2);
+        OneBomb(2996); // 501 + 1499 need 20: 10 is half
+        Drive();
+        FinishWith(Bomb);
 
         Assert.Equal("10", TextOf("ChallengeNext/earnedScoreValueText"));
         Assert.Equal(10, (int)Info.TemporaryScore);
@@ -386,8 +407,10 @@ public class GameTests : GameTest
     [Fact]
     public void ChallengeLevelBelowHalfKeepsABeatenHighScoreAndOffersTheVideoAdOnceWhenOnline()
     {
-        Play(ChallengeSinglePlayer);
-        FinishWith(OneBomb(3200)); // 501 + 1601 need 21.02: 10 is below half
+        LoadGame(ChallengeSinglePlayer, Grass, 2);
+        OneBomb(3200); // 501 + 1601 need 21.02: 10 is below half
+        Drive();
+        FinishWith(Bomb);
         Assert.Equal(new[] { "10", "10" }, new[] { "scoreValueText", "highScoreValueText" }.Select(t => TextOf("ScoreTextPanel/" + t)));
         Assert.True(Shown("InfoTexts/recordText") && !Shown("ChallengeFinish/VideoAdsButton"));
         Assert.Equal(10, ObscuredPrefs.GetInt("HighScoreChallengeMode"));
@@ -418,15 +441,19 @@ public class GameTests : GameTest
         LoadMenu();
         Object.FindObjectOfType<MenuClickManager>().ChallengeMultiPlayer();
         Host.Step();
+        OneBomb();
         Drive();
         Assert.Equal("1 / 5 ", TextOf("RemainingGameUI/gameValueText"));
-        FinishWith(OneBomb());
+        FinishWith(Bomb);
         Assert.Equal("10", TextOf("ChallengeNext/earnedScoreValueText"));
-        Assert.Contains(Host.Log, l => l.StartsWith("Nextpeer.ReportScoreForCurrentTournament"));
+        Assert.Contains("Nextpeer.ReportScoreForCurrentTournament 10", Host.Log);
         Assert.True(Until(() => !Shown("ChallengeNext"), 4f));
+        OneBomb();
         Drive();
         Assert.Equal("2 / 5 ", TextOf("RemainingGameUI/gameValueText"));
         Assert.Equal("10", TextOf("Canvas/ScorePanel/ScoreValueText"));
+        FinishWith(Bomb);
+        Assert.Contains("Nextpeer.ReportScoreForCurrentTournament 20", Host.Log);
     }
 
     [Fact]
@@ -437,9 +464,10 @@ public class GameTests : GameTest
         Info.PlayedGameValue = 5;
         Info.TemporaryScore = 40;
         Host.Step();
+        OneBomb();
         Drive();
         Assert.Equal("5 / 5 ", TextOf("RemainingGameUI/gameValueText"));
-        FinishWith(OneBomb());
+        FinishWith(Bomb);
         Host.Step();
         Assert.Contains("Nextpeer.ReportScoreForCurrentTournament 50", Host.Log);
         Assert.Equal("Menu", Application.loadedLevelName);
@@ -467,6 +495,25 @@ public class GameTests : GameTest
         Assert.Equal(1.3f, Time.timeScale);
         Assert.False(Shown("PauseMenu") || Shown("BlackPanel"));
         Assert.All(Sources, s => Assert.False(s.mute));
+    }
+
+    [Fact]
+    public void TheLevelsObjectSoundsFollowTheSoundPrefOnceShownAndThePauseMenu()
+    {
+        foreach (GameInfo.LevelRegion region in new[] { Grass, Snowy })
+        {
+            LoadGame(LevelMode, region, 2);
+            Assert.True(Until(() => Camera.main.GetComponent<FollowWaypoint>().StartFollow, 2f));
+            Assert.All(Object.FindObjectsOfType<ExplodedObjects>(), eo => Assert.True(eo.GetComponent<AudioSource>().mute));
+        }
+
+        PlayerPrefs.SetInt("sound", 1);
+        Play();
+        ExplodedObjects[] objects = Object.FindObjectsOfType<ExplodedObjects>();
+        Get<InGameUIManager>("Canvas").ClickPauseButton();
+        Assert.All(objects, eo => Assert.True(eo.GetComponent<AudioSource>().mute));
+        Get<PauseMenuManager>("Canvas/PauseMenu").ClickExit();
+        Assert.All(objects, eo => Assert.False(eo.GetComponent<AudioSource>().mute));
     }
 
     [Fact]

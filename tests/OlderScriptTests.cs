@@ -128,12 +128,13 @@ public class OlderScriptTests : GameTest
     }
 
     // Menu (build index 1) holds the two texts; the fuel object lives through the load.
-    static benzinSistemi Fuel(int secondsAway, float timer, int fuel)
+    static benzinSistemi Fuel(int? secondsAway, float timer, int fuel)
     {
         Host.Reset();
         Host.RegisterScene("Start", () => { });
         Host.RegisterScene("Menu", () => { Obj("benzinText", null, typeof(Text)); Obj("zamanText", null, typeof(Text)); });
-        PlayerPrefs.SetString("sonZaman", DateTime.Now.AddSeconds(-secondsAway).ToString());
+        if (secondsAway != null)
+            PlayerPrefs.SetString("sonZaman", DateTime.Now.AddSeconds(-secondsAway.Value).ToString());
         PlayerPrefs.SetFloat("timer", timer);
         PlayerPrefs.SetInt("benzin", fuel);
         benzinSistemi b = Obj("Benzin").AddComponent<benzinSistemi>();
@@ -163,6 +164,17 @@ public class OlderScriptTests : GameTest
         Application.Quit();
         Assert.Equal(b.timer, PlayerPrefs.GetFloat("timer"));
         Assert.InRange((DateTime.Now - Convert.ToDateTime(PlayerPrefs.GetString("sonZaman"))).TotalSeconds, 0, 2);
+    }
+
+    [Fact]
+    public void BenzinSistemiFirstStartCountsNoTimeAwayAndRunsItsTimer()
+    {
+        benzinSistemi b = Fuel(null, 30, 8);
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
+        Assert.InRange(b.timer, 28.5f, 30f);
+        Host.Run(1f);
+        Assert.Equal("8/10", TextOf("benzinText"));
+        Assert.InRange(b.timer, 27.5f, 28.8f);
     }
 
     [Fact]
