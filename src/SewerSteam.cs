@@ -13,12 +13,12 @@ public class SewerSteam : MonoBehaviour {
 			jet = other.gameObject.transform.GetComponent<CharacterJet>();
 			if (jet != null) {
 				jet.hasLift = true;
-				StartCoroutine(TurnOffAfterSeconds());
+				StartCoroutine(TurnOffAfterSeconds(jet));
 			}
 		}
 	}
 
-	IEnumerator TurnOffAfterSeconds(){
+	IEnumerator TurnOffAfterSeconds(CharacterJet jet){
 		yield return new WaitForSeconds(1);
 		if (jet != null)
 			jet.hasLift = false;

@@ -105,13 +105,19 @@ public class arabaKontrol : MonoBehaviour {
         rot.z = 0;
         transform.eulerAngles = rot;
 
-        // Brake torque stays applied after this, because nothing here sets it back to zero.
         if (Input.GetAxis("Vertical") < -0.2)
         {
             arkaSol.brakeTorque = yavaslamaHizi;
             arkaSag.brakeTorque = yavaslamaHizi;
             onSol.brakeTorque = yavaslamaHizi;
             onSag.brakeTorque = yavaslamaHizi; 
+        }
+        else
+        {
+            arkaSol.brakeTorque = 0;
+            arkaSag.brakeTorque = 0;
+            onSol.brakeTorque = 0;
+            onSag.brakeTorque = 0;
         }
     }
 

@@ -104,11 +104,11 @@ public class benzinSistemi : MonoBehaviour {
 
            int benzinAl = PlayerPrefs.GetInt("benzin");
 
-           benzinAl += Convert.ToInt32(benzinSayi);
+           benzinAl += Convert.ToInt32(Math.Floor(benzinSayi));
 
            PlayerPrefs.SetInt("benzin", benzinAl);
 
-           benzinSayi = Math.Round(benzinSayi);
+           benzinSayi = Math.Floor(benzinSayi);
 
            benzinSayi *= maxZaman;
 

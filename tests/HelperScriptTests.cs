@@ -91,16 +91,22 @@ public class HelperScriptTests : GameTest
     }
 
     [Fact]
-    public void SewerSteamLiftsACharacterJetForOneSecond()
+    public void SewerSteamLiftsEachCharacterJetForOneSecond()
     {
         GameObject steam = Obj("Steam", null, typeof(BoxCollider), typeof(SewerSteam));
         GameObject character = Obj("Character", null, typeof(Rigidbody), typeof(BoxCollider), typeof(CharacterJet));
-        CharacterJet jet = character.GetComponent<CharacterJet>();
+        GameObject second = Obj("Second", null, typeof(Rigidbody), typeof(BoxCollider), typeof(CharacterJet));
+        CharacterJet jet = character.GetComponent<CharacterJet>(), secondJet = second.GetComponent<CharacterJet>();
         steam.SendMessage("OnTriggerEnter", character.GetComponent<Collider>());
-        Host.Run(0.9f);
+        Host.Run(0.5f);
+        steam.SendMessage("OnTriggerEnter", second.GetComponent<Collider>());
+        Host.Run(0.4f);
         Assert.True(jet.hasLift);
         Host.Run(0.2f);
         Assert.False(jet.hasLift);
+        Assert.True(secondJet.hasLift);
+        Host.Run(0.5f);
+        Assert.False(secondJet.hasLift);
     }
 
     [Theory]

@@ -63,6 +63,9 @@ public class OlderScriptTests : GameTest
         Assert.Equal(100f, car.arkaSag.motorTorque);
         Assert.Equal(50f, car.onSol.brakeTorque);
         Assert.False(car.frenButon.interactable || car.frenButon.GetComponent<EventTrigger>().enabled);
+        Host.SetAxis("Vertical", 0);
+        Host.Step();
+        Assert.Equal(0f, car.onSol.brakeTorque);
         car.SendMessage("OnTriggerStay", nitro);
         Assert.False(car.nitro);
         rb.velocity = Vector3.zero;
@@ -148,9 +151,9 @@ public class OlderScriptTests : GameTest
     [Fact]
     public void BenzinSistemiCountsFuelWhileAwayAndByTheTimerAndSavesOnQuit()
     {
-        benzinSistemi b = Fuel(270, 30, 8);
+        benzinSistemi b = Fuel(270, 100, 9);
         Assert.Equal(11, PlayerPrefs.GetInt("benzin"));
-        Assert.InRange(b.timer, 57.5f, 60f);
+        Assert.InRange(b.timer, 27.5f, 30f);
         Host.Run(0.25f);
         Assert.Equal(10, PlayerPrefs.GetInt("benzin"));
 
