@@ -12,7 +12,8 @@ public class BarrelsLimitPosition : MonoBehaviour
 
     void Update()
     {
-        ControllingPositionY();
+        if (barrrelsRB != null)
+            ControllingPositionY();
     }
 
     IEnumerator Start()

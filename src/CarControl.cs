@@ -304,7 +304,7 @@ public class CarControl : MonoBehaviour
                 break;
 
             case SpeedType.KPH:
-                car.speed *= 3f;
+                car.speed *= 3.6f;
                 speedText.text = car.speed.ToString("#0") + " KMH"; //kilomhours
 
                 if (car.speed < 0)

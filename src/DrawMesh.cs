@@ -42,7 +42,7 @@ public class DrawMesh : MonoBehaviour {
         MeshFilter rootmeshFilter = spawnObject.GetComponent<MeshFilter>();
         MeshRenderer rootmr = spawnObject.GetComponent<MeshRenderer>();
 
-        if(rootmeshFilter != null){
+        if(rootmeshFilter != null && obj == spawnObject){
             this.meshFilters.Add(rootmeshFilter);
             if(rootmr != null){
                 this.materialsList.AddRange (rootmr.sharedMaterials);
@@ -94,7 +94,8 @@ public class DrawMesh : MonoBehaviour {
                 combine [counter].transform = Matrix4x4.TRS (meshFilter.transform.localPosition, meshFilter.transform.rotation, meshFilter.transform.localScale);
             }
 
-            combineMesh = new Mesh ();
+            if (combineMesh == null)
+                combineMesh = new Mesh ();
             combineMesh.CombineMeshes (this.combine, true);
 
             Graphics.DrawMeshNow (combineMesh, Matrix4x4.TRS (this.transform.position, this.transform.rotation, this.spawnObject.transform.localScale));

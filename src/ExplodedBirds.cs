@@ -115,7 +115,7 @@ public class ExplodedBirds : ExplodedObjects {
         }
 
         else if (rb.velocity.y > 6) {
-            rb.velocity = new Vector3(0, -6, 0);
+            rb.velocity = new Vector3(0, 6, 0);
         }
     }
 

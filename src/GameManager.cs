@@ -187,6 +187,11 @@ public class GameManager : MonoBehaviour
             InvokeRepeating("TutorialGame", 0.01f, 0.01f);
     }
 
+    void OnDestroy()
+    {
+        Localization.OnLocalizeChanged -= LocalizationChanged;
+    }
+
     private void LocalizationChanged()
     {
     }

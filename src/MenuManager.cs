@@ -41,6 +41,11 @@ public class MenuManager : MonoBehaviour
         soundManager.ChangedScene();
     }
 
+    void OnDestroy()
+    {
+        Localization.OnLocalizeChanged -= LocalizationChanged;
+    }
+
     void LocalizationChanged()
     {
         if (Application.loadedLevelName == "Menu")

@@ -4,7 +4,7 @@ public class MeshCombine : MonoBehaviour {
 
 	public void Combine () {
 
-        MeshFilter[] meshFilters = this.GetComponentsInChildren<MeshFilter>();
+        MeshFilter[] meshFilters = System.Array.FindAll(this.GetComponentsInChildren<MeshFilter>(), filter => filter.gameObject != gameObject);
         CombineInstance[] combine = new CombineInstance[meshFilters.Length];
         int i = 0;
 

@@ -22,10 +22,10 @@ public class PhysicalDragThreshold : MonoBehaviour
 
     void SetDragThreshold()
     {
-        if (eventSystem != null)
+        if (eventSystem != null && Screen.dpi > 0)
         {
             // 0.5 cm at 326 dpi gives 0.5 * 326 / 2.54 ≈ 64 px. Screen.dpi is 0 when unknown,
-            // which makes the threshold 0.
+            // and then the event system keeps its own threshold.
             eventSystem.pixelDragThreshold = (int)(dragThresholdCM * Screen.dpi / inchToCm);
         }
     }

@@ -52,7 +52,7 @@ public class benzinSistemi : MonoBehaviour {
     void zamanCevirme(){
 
         if(Application.loadedLevel == 1){
-            zamanText.text = Mathf.Floor(timer / 60).ToString("00") + " : " + (timer % 60).ToString("00");
+            zamanText.text = Mathf.Floor(timer / 60).ToString("00") + " : " + Mathf.Floor(timer % 60).ToString("00");
         }
     }
 
@@ -139,6 +139,7 @@ public class benzinSistemi : MonoBehaviour {
             benzinText = GameObject.Find("benzinText").GetComponent<Text>();
              zamanText = GameObject.Find("zamanText").GetComponent<Text>();
 
+            CancelInvoke("benzinKontrol");
             InvokeRepeating("benzinKontrol", 0.2f, 0.2f);
         }
     }

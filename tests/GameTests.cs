@@ -225,7 +225,7 @@ public class GameTests : GameTest
 
         Host.Run(3f);
         Assert.InRange(CarBody.velocity.x, 20f, 20.8f);
-        Assert.Equal("60 KMH", TextOf("Canvas/speedText"));
+        Assert.Equal("72 KMH", TextOf("Canvas/speedText"));
 
         Host.PointerUp(Gas.gameObject);
         Host.Run(1f);
