@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class BarrelsLimitPosition : MonoBehaviour
 {
-    private Rigidbody[] barrrelsRB;
+    private Rigidbody[] barrelsRB;
 
     private float duration;
 
@@ -12,7 +12,7 @@ public class BarrelsLimitPosition : MonoBehaviour
 
     void Update()
     {
-        if (barrrelsRB != null)
+        if (barrelsRB != null)
             ControllingPositionY();
     }
 
@@ -27,11 +27,11 @@ public class BarrelsLimitPosition : MonoBehaviour
 
     private void SetField()
     {
-        barrrelsRB = new Rigidbody[this.transform.childCount];
+        barrelsRB = new Rigidbody[this.transform.childCount];
 
         for (int i = 0; i < this.transform.childCount; i++)
         {
-            barrrelsRB[i] = this.transform.GetChild(i).GetComponent<Rigidbody>();
+            barrelsRB[i] = this.transform.GetChild(i).GetComponent<Rigidbody>();
         }
 
         gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
@@ -46,14 +46,14 @@ public class BarrelsLimitPosition : MonoBehaviour
             if (this.transform.GetChild(i).transform.localPosition.y < -30)
             {
                 // Made kinematic so the barrel stays where it is placed.
-                barrrelsRB[i].isKinematic = true;
-                barrrelsRB[i].velocity = Vector3.zero;
+                barrelsRB[i].isKinematic = true;
+                barrelsRB[i].velocity = Vector3.zero;
 
                 // Each fallen barrel goes 5 units further on every axis than the last one, e.g.
                 // from (0,0,0) to (5,5,5), then (10,10,10).
-                barrrelsRB[i].transform.position = new Vector3(gameManager.LastPositionY.x + 5, gameManager.LastPositionY.y + 5, gameManager.LastPositionY.z + 5);
+                barrelsRB[i].transform.position = new Vector3(gameManager.LastPositionY.x + 5, gameManager.LastPositionY.y + 5, gameManager.LastPositionY.z + 5);
 
-                gameManager.LastPositionY = barrrelsRB[i].transform.position;
+                gameManager.LastPositionY = barrelsRB[i].transform.position;
 
             }
         }

@@ -701,15 +701,15 @@ public class CarControl : MonoBehaviour
         int underwaterDrag = 30;
         float underwaterAngularDrag = 4; //7 çok zıplıyor 3 hız kesmiyor
 
-        float bouyancyFactor = 0;
+        float buoyancyFactor = 0;
 
         Vector3 originPointPosition = Vector3.zero;
         Vector3 actionPoint = transform.position + transform.TransformDirection(originPointPosition);
-        bouyancyFactor = 1.0f - (actionPoint.y - floatHeight) / underwaterDrag; //underwaterDrag suyun içine girdiği mesafe
+        buoyancyFactor = 1.0f - (actionPoint.y - floatHeight) / underwaterDrag; //underwaterDrag suyun içine girdiği mesafe
 
-        if (bouyancyFactor > 0.0f)
+        if (buoyancyFactor > 0.0f)
         {
-            Vector3 uplift = -Physics.gravity * (bouyancyFactor - rb.velocity.y * underwaterAngularDrag);
+            Vector3 uplift = -Physics.gravity * (buoyancyFactor - rb.velocity.y * underwaterAngularDrag);
             rb.AddForceAtPosition(uplift * 2000 * Time.deltaTime, actionPoint);
         }
     }

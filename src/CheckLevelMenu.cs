@@ -40,8 +40,8 @@ public class CheckLevelMenu : MonoBehaviour
         {
             for (int j = 0; j < 3; j++)
             {
-                string paneName = levelButtonsPanelObject.name + "/" + levelButtonsPanelObject.GetChild(i).name + "/Stars"; //ör LevelsMenu/LevelButtonsPanel/LevelButton/Stars
-                Transform star =levelButtonsPanelObject.parent.FindChild(paneName);
+                string starsPath = levelButtonsPanelObject.name + "/" + levelButtonsPanelObject.GetChild(i).name + "/Stars"; //ör LevelsMenu/LevelButtonsPanel/LevelButton/Stars
+                Transform star =levelButtonsPanelObject.parent.FindChild(starsPath);
                 star.GetChild(j).GetComponent<Image>().sprite = emptyStarSprite;
             }
         }
@@ -56,8 +56,8 @@ public class CheckLevelMenu : MonoBehaviour
 
             for (int j = 0; j < (int)totalLevelStars; j++)                 //yıldızlara gidene kadar for döngüsü               
             {
-                string paneName = levelButtonsPanelObject.name + "/" + levelButtonsPanelObject.GetChild(i).name + "/Stars"; //ör LevelsMenu/LevelButtonsPanel/LevelButton/Stars
-                Transform star = levelButtonsPanelObject.parent.FindChild(paneName);
+                string starsPath = levelButtonsPanelObject.name + "/" + levelButtonsPanelObject.GetChild(i).name + "/Stars"; //ör LevelsMenu/LevelButtonsPanel/LevelButton/Stars
+                Transform star = levelButtonsPanelObject.parent.FindChild(starsPath);
                 star.GetChild(j).GetComponent<Image>().sprite = filledStarSprite;
             }
 

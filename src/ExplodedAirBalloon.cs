@@ -114,17 +114,17 @@ public class ExplodedAirBalloon : ExplodedObjects {
         Collider[] colliders = Physics.OverlapSphere(ExplosionPosition, ExplosionRadius / 2F);
 
         foreach (Collider hit in colliders) {
-            var rigity = hit.GetComponent<Rigidbody>();
-            var explodedoObjectInfo = hit.gameObject.GetComponent<ExplodedObjects>();
+            var hitRigidbody = hit.GetComponent<Rigidbody>();
+            var explodedObjectInfo = hit.gameObject.GetComponent<ExplodedObjects>();
 
-            if (rigity != null && explodedoObjectInfo != null && hit.tag != "playerCar") {
-                rigity.AddExplosionForce((hit.GetComponent<ExplodedObjects>().ExplosionForce / 4F), hit.GetComponent<ExplodedObjects>().ExplosionPosition, hit.GetComponent<ExplodedObjects>().ExplosionRadius / 3F, 5.0F, hit.GetComponent<ExplodedObjects>().Mode);
+            if (hitRigidbody != null && explodedObjectInfo != null && hit.tag != "playerCar") {
+                hitRigidbody.AddExplosionForce((hit.GetComponent<ExplodedObjects>().ExplosionForce / 4F), hit.GetComponent<ExplodedObjects>().ExplosionPosition, hit.GetComponent<ExplodedObjects>().ExplosionRadius / 3F, 5.0F, hit.GetComponent<ExplodedObjects>().Mode);
             }
-            if (rigity != null && explodedoObjectInfo != null && hit.tag == "playerCar") {
+            if (hitRigidbody != null && explodedObjectInfo != null && hit.tag == "playerCar") {
                 float random = UnityEngine.Random.Range(hit.GetComponent<CarControl>().explosionForceMin, hit.GetComponent<CarControl>().explosionForceMax);
                 float randomRadius = UnityEngine.Random.Range(hit.GetComponent<CarControl>().explosionRadiusMin, hit.GetComponent<CarControl>().explosionRadiusMax);
 
-                rigity.AddExplosionForce (random / 20F, hit.transform.position, randomRadius / 15F, 5.0F, hit.GetComponent<CarControl>().forceMode);
+                hitRigidbody.AddExplosionForce (random / 20F, hit.transform.position, randomRadius / 15F, 5.0F, hit.GetComponent<CarControl>().forceMode);
             }
         }
 

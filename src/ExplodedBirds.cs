@@ -148,7 +148,7 @@ public class ExplodedBirds : ExplodedObjects {
 
     #endregion
 
-    #region GameManagerdeki explodedTiemesNumber isimli diziye bilgi gönderir(Öldürme,kaç defa çarptığı gibi bilgiler)
+    #region GameManagerdeki explodedTimesNumber isimli diziye bilgi gönderir(Öldürme,kaç defa çarptığı gibi bilgiler)
 
     private void SendExplodedInfo(int? score) {
         if (!gameManager.DestroyRigidbodyGameObject) {

@@ -105,7 +105,7 @@ public class ExplodedBombs : ExplodedObjects {
         SendExplodedInfo(rndScore);
     }
 
-    #region GameManagerdeki explodedTiemesNumber isimli diziye bilgi gönderir(Öldürme,kaç defa çarptığı gibi bilgiler)
+    #region GameManagerdeki explodedTimesNumber isimli diziye bilgi gönderir(Öldürme,kaç defa çarptığı gibi bilgiler)
     private void SendExplodedInfo(int? score) {
         if (!gameManager.DestroyRigidbodyGameObject) {
             gameManager.GetRigidbodyObjectStart();

@@ -123,7 +123,7 @@ public class ExplodedCars : ExplodedObjects {
         
     }
 
-    #region GameManagerdeki explodedTiemesNumber isimli diziye bilgi gönderir(Öldürme,kaç defa çarptığı gibi bilgiler)
+    #region GameManagerdeki explodedTimesNumber isimli diziye bilgi gönderir(Öldürme,kaç defa çarptığı gibi bilgiler)
 
     private void SendExplodedInfo(int? score) {
         if (!gameManager.DestroyRigidbodyGameObject) {

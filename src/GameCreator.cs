@@ -125,13 +125,13 @@ public class GameCreator : MonoBehaviour {
 	}
 
 	private void SetRegionMaterial(){
-		GameObject platForm = GameObject.FindWithTag("platform");
-		platForm.transform.localScale = new Vector3(1,1,1);
-		platForm.GetComponent<PlatformBuilder>().foliageMaterialDirty = regionMaterial[(int)gameInfo.SelectedLevelRegion];
-		platForm.GetComponent<PlatformBuilder>().foliageMaterialObj = regionMaterial[(int)gameInfo.SelectedLevelRegion];
-		platForm.GetComponent<PlatformBuilder>().platform.UpdateRenderer();
-		platForm.GetComponent<PlatformBuilder>().platform.BuildMesh();
-		platForm.transform.localScale = new Vector3(0.3f,0.3f,0.3f);
-		platForm.isStatic = true;
+		GameObject platform = GameObject.FindWithTag("platform");
+		platform.transform.localScale = new Vector3(1,1,1);
+		platform.GetComponent<PlatformBuilder>().foliageMaterialDirty = regionMaterial[(int)gameInfo.SelectedLevelRegion];
+		platform.GetComponent<PlatformBuilder>().foliageMaterialObj = regionMaterial[(int)gameInfo.SelectedLevelRegion];
+		platform.GetComponent<PlatformBuilder>().platform.UpdateRenderer();
+		platform.GetComponent<PlatformBuilder>().platform.BuildMesh();
+		platform.transform.localScale = new Vector3(0.3f,0.3f,0.3f);
+		platform.isStatic = true;
 	}
 }

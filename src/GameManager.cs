@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour
     public bool tutorial3;
     public float time;
 
-    // DELEGETE
+    // DELEGATE
     public delegate void FinishedGame();
     /// <summary>
     /// Event is broadcast after game is over.
@@ -251,10 +251,10 @@ public class GameManager : MonoBehaviour
         int carsResult = (explodedCarsRandomRange[1] - (explodedCarsRandomRange[0] / 2)) * FindObjectsOfType<ExplodedCars>().Length;
         int bombsResult = (explodedBombsRandomRange[1] - (explodedBombsRandomRange[0] / 2)) * FindObjectsOfType<ExplodedBombs>().Length;
         int birdsResult = (explodedBirdsRandomRange[1] - (explodedBirdsRandomRange[0] / 2)) * FindObjectsOfType<ExplodedBirds>().Length;
-        int airBallonResult = (explodedAirBalloonRandomRange[1] - (explodedAirBalloonRandomRange[0] / 2)) * FindObjectsOfType<ExplodedAirBalloon>().Length;
+        int airBalloonResult = (explodedAirBalloonRandomRange[1] - (explodedAirBalloonRandomRange[0] / 2)) * FindObjectsOfType<ExplodedAirBalloon>().Length;
         int airPlaneResult = (explodedAirPlaneRandomRange[1] - (explodedAirPlaneRandomRange[0] / 2)) * FindObjectsOfType<ExplodedAirPlane>().Length;
 
-        requiredLevelPoints = carsResult + bombsResult + birdsResult + airBallonResult + airPlaneResult;
+        requiredLevelPoints = carsResult + bombsResult + birdsResult + airBalloonResult + airPlaneResult;
 
         if (gameInfo.SelectedGameMode == GameInfo.GameMode.ChallengeSinglePlayer)
             requiredLevelPoints = requiredLevelPoints / 100;
