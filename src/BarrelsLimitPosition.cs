@@ -51,9 +51,9 @@ public class BarrelsLimitPosition : MonoBehaviour
 
                 // Each fallen barrel goes 5 units further on every axis than the last one, e.g.
                 // from (0,0,0) to (5,5,5), then (10,10,10).
-                barrelsRB[i].transform.position = new Vector3(gameManager.LastPositionY.x + 5, gameManager.LastPositionY.y + 5, gameManager.LastPositionY.z + 5);
+                barrelsRB[i].transform.position = new Vector3(gameManager.LastFallenPosition.x + 5, gameManager.LastFallenPosition.y + 5, gameManager.LastFallenPosition.z + 5);
 
-                gameManager.LastPositionY = barrelsRB[i].transform.position;
+                gameManager.LastFallenPosition = barrelsRB[i].transform.position;
 
             }
         }

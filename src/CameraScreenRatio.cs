@@ -6,7 +6,7 @@ public class CameraScreenRatio : MonoBehaviour
 
     private Vector2 aspectRatio;
 
-    private CameraStopPosition camerastopposition;
+    private CameraStopPosition cameraStopPosition;
 
     private CarControl car;
 
@@ -33,7 +33,7 @@ public class CameraScreenRatio : MonoBehaviour
     {
         // Objects tagged playerCar and platform must exist with these components when Awake runs.
         car = GameObject.FindWithTag("playerCar").GetComponent<CarControl>();
-        camerastopposition = GameObject.FindWithTag("platform").GetComponent<CameraStopPosition>();
+        cameraStopPosition = GameObject.FindWithTag("platform").GetComponent<CameraStopPosition>();
     }
     private void getAspectRatio(int width, int height)
     {

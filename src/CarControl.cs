@@ -105,7 +105,7 @@ public class CarControl : MonoBehaviour
 
     internal enum SpeedType { MPH, KPH };
 
-    #region autosemi
+    #region Properties
 
     public bool CarEngineStart
     {

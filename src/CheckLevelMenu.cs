@@ -63,10 +63,10 @@ public class CheckLevelMenu : MonoBehaviour
 
             if(i!=0)
             {
-                string levelName2 = selectedRegion + "level" + (i-1) + "stars"; 
-                ObscuredInt totalLevelStars2 = ObscuredPrefs.GetInt(levelName2);
+                string previousLevelName = selectedRegion + "level" + (i-1) + "stars"; 
+                ObscuredInt previousLevelStars = ObscuredPrefs.GetInt(previousLevelName);
 
-                if ((int)totalLevelStars2==0)
+                if ((int)previousLevelStars==0)
                 {
                     levelButtonsPanelObject.transform.GetChild(i).GetComponent<Button>().interactable = false; //buton tıkalanmaz olsun
                     levelButtonsPanelObject.transform.GetChild(i).GetComponent<LevelButtonClick>().enabled = false;

@@ -24,23 +24,23 @@ public class CheckRegionMenu : MonoBehaviour {
     #endregion
 
     #region Regional Button Balance Controll
-    private void CheckRegionStars(string regionName, Text regionStarText, int regionIndex, bool lastControl) {
-        int mainTotalStarForUnlock = 0, otherTotalGetStar = 0;
+    private void CheckRegionStars(string regionName, Text regionStarText, int regionIndex, bool lastRegion) {
+        int levelsWithStars = 0, totalStars = 0;
 
         for (int counter = 0; counter < 10; counter++) {
             string level = regionName + "level" + counter + "stars";
 
             if (ObscuredPrefs.GetInt(level) != 0) {
-                mainTotalStarForUnlock += 1;
+                levelsWithStars += 1;
             }
 
-            otherTotalGetStar += ObscuredPrefs.GetInt(level);
+            totalStars += ObscuredPrefs.GetInt(level);
         }
 
-        regionStarText.text = otherTotalGetStar + "/30";
+        regionStarText.text = totalStars + "/30";
 
-        if (!lastControl) {
-            if (mainTotalStarForUnlock == 10 && otherTotalGetStar >= 24) {
+        if (!lastRegion) {
+            if (levelsWithStars == 10 && totalStars >= 24) {
                 string unlockPath = "Mask/Panel/" + (regionIndex + 1);
                 GameObject unlockObject = this.transform.FindChild(unlockPath).gameObject;
 
@@ -58,7 +58,7 @@ public class CheckRegionMenu : MonoBehaviour {
                 lockObject.transform.GetChild(0).gameObject.SetActive(false);
                 lockObject.transform.GetChild(1).gameObject.SetActive(false);
                 lockObject.transform.GetChild(2).gameObject.SetActive(true);
-                lockObject.transform.GetChild(2).transform.GetChild(0).GetChild(1).GetComponent<Text>().text = otherTotalGetStar + "/24";
+                lockObject.transform.GetChild(2).transform.GetChild(0).GetChild(1).GetComponent<Text>().text = totalStars + "/24";
             }
         }
     }

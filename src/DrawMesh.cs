@@ -39,28 +39,28 @@ public class DrawMesh : MonoBehaviour {
     #region Object Properties
 
     private void GetChildren(GameObject obj){
-        MeshFilter rootmeshFilter = spawnObject.GetComponent<MeshFilter>();
-        MeshRenderer rootmr = spawnObject.GetComponent<MeshRenderer>();
+        MeshFilter rootMeshFilter = spawnObject.GetComponent<MeshFilter>();
+        MeshRenderer rootRenderer = spawnObject.GetComponent<MeshRenderer>();
 
-        if(rootmeshFilter != null && obj == spawnObject){
-            this.meshFilters.Add(rootmeshFilter);
-            if(rootmr != null){
-                this.materialsList.AddRange (rootmr.sharedMaterials);
+        if(rootMeshFilter != null && obj == spawnObject){
+            this.meshFilters.Add(rootMeshFilter);
+            if(rootRenderer != null){
+                this.materialsList.AddRange (rootRenderer.sharedMaterials);
             }
         }
 
         for (int counter = 0; counter < obj.transform.childCount; counter++) {
-            MeshFilter childmr = obj.transform.GetChild (counter).GetComponent<MeshFilter>();
+            MeshFilter childMeshFilter = obj.transform.GetChild (counter).GetComponent<MeshFilter>();
 
-            if(childmr != null){
-                this.meshFilters.Add(childmr);
+            if(childMeshFilter != null){
+                this.meshFilters.Add(childMeshFilter);
 
             } else {}
 
-            MeshRenderer childMr = obj.transform.GetChild (counter).GetComponent<MeshRenderer> ();
+            MeshRenderer childRenderer = obj.transform.GetChild (counter).GetComponent<MeshRenderer> ();
 
-            if (childMr != null && childmr != null) {
-                this.materialsList.AddRange (childMr.sharedMaterials);
+            if (childRenderer != null && childMeshFilter != null) {
+                this.materialsList.AddRange (childRenderer.sharedMaterials);
             } else {}
 		}
 

@@ -67,8 +67,8 @@ public class ExplodedAirBalloon : ExplodedObjects {
         if (this.transform.localPosition.y < -30F) {
             rb.isKinematic = true;
             rb.velocity = Vector3.zero;
-            this.transform.position = new Vector3 (gameManager.LastPositionY.x + 5F, gameManager.LastPositionY.y + 5F, gameManager.LastPositionY.z + 5F);
-            gameManager.LastPositionY = this.transform.position;
+            this.transform.position = new Vector3 (gameManager.LastFallenPosition.x + 5F, gameManager.LastFallenPosition.y + 5F, gameManager.LastFallenPosition.z + 5F);
+            gameManager.LastFallenPosition = this.transform.position;
             controlPositionY = true;
         }
     }
@@ -121,10 +121,10 @@ public class ExplodedAirBalloon : ExplodedObjects {
                 hitRigidbody.AddExplosionForce((hit.GetComponent<ExplodedObjects>().ExplosionForce / 4F), hit.GetComponent<ExplodedObjects>().ExplosionPosition, hit.GetComponent<ExplodedObjects>().ExplosionRadius / 3F, 5.0F, hit.GetComponent<ExplodedObjects>().Mode);
             }
             if (hitRigidbody != null && explodedObjectInfo != null && hit.tag == "playerCar") {
-                float random = UnityEngine.Random.Range(hit.GetComponent<CarControl>().explosionForceMin, hit.GetComponent<CarControl>().explosionForceMax);
-                float randomRadius = UnityEngine.Random.Range(hit.GetComponent<CarControl>().explosionRadiusMin, hit.GetComponent<CarControl>().explosionRadiusMax);
+                float force = UnityEngine.Random.Range(hit.GetComponent<CarControl>().explosionForceMin, hit.GetComponent<CarControl>().explosionForceMax);
+                float radius = UnityEngine.Random.Range(hit.GetComponent<CarControl>().explosionRadiusMin, hit.GetComponent<CarControl>().explosionRadiusMax);
 
-                hitRigidbody.AddExplosionForce (random / 20F, hit.transform.position, randomRadius / 15F, 5.0F, hit.GetComponent<CarControl>().forceMode);
+                hitRigidbody.AddExplosionForce (force / 20F, hit.transform.position, radius / 15F, 5.0F, hit.GetComponent<CarControl>().forceMode);
             }
         }
 

@@ -77,8 +77,8 @@ public class ExplodedAirPlane : ExplodedObjects {
         if (this.transform.localPosition.y < -30F) {
             this.rb.isKinematic = true;
             this.rb.velocity = Vector3.zero;
-            this.transform.position = new Vector3 (gameManager.LastPositionY.x + 5F, gameManager.LastPositionY.y + 5F, gameManager.LastPositionY.z + 5F);
-            gameManager.LastPositionY = this.transform.position;
+            this.transform.position = new Vector3 (gameManager.LastFallenPosition.x + 5F, gameManager.LastFallenPosition.y + 5F, gameManager.LastFallenPosition.z + 5F);
+            gameManager.LastFallenPosition = this.transform.position;
             this.controlPositionY = true;
         }
     }

@@ -102,8 +102,8 @@ public class ExplodedBirds : ExplodedObjects {
         if (this.transform.localPosition.y < -30) {
             rb.isKinematic = true;
             rb.velocity = Vector3.zero;
-            this.transform.position = new Vector3(gameManager.LastPositionY.x + 5, gameManager.LastPositionY.y + 5, gameManager.LastPositionY.z + 5);
-            gameManager.LastPositionY = this.transform.position;
+            this.transform.position = new Vector3(gameManager.LastFallenPosition.x + 5, gameManager.LastFallenPosition.y + 5, gameManager.LastFallenPosition.z + 5);
+            gameManager.LastFallenPosition = this.transform.position;
             controlPositionY = true;
         }
     }

@@ -88,8 +88,8 @@ public class ExplodedBombs : ExplodedObjects {
         if (this.transform.localPosition.y < -30) {
             rb.isKinematic = true;
             rb.velocity = Vector3.zero;
-            this.transform.position = new Vector3(gameManager.LastPositionY.x + 5, gameManager.LastPositionY.y + 5, gameManager.LastPositionY.z + 5);
-            gameManager.LastPositionY = this.transform.position;
+            this.transform.position = new Vector3(gameManager.LastFallenPosition.x + 5, gameManager.LastFallenPosition.y + 5, gameManager.LastFallenPosition.z + 5);
+            gameManager.LastFallenPosition = this.transform.position;
             controlPositionY = true;
         }
     }
@@ -142,23 +142,23 @@ public class ExplodedBombs : ExplodedObjects {
 
         foreach (Collider objectCollider in colliders) {
 
-            Rigidbody rb = objectCollider.GetComponent<Rigidbody>();
-            ExplodedObjects eo = objectCollider.gameObject.GetComponent<ExplodedObjects>();
+            Rigidbody hitRigidbody = objectCollider.GetComponent<Rigidbody>();
+            ExplodedObjects explodedObjectInfo = objectCollider.gameObject.GetComponent<ExplodedObjects>();
 
-            if (rb != null && eo != null && objectCollider.tag != "playerCar")
-                rb.AddExplosionForce(objectCollider.GetComponent<ExplodedObjects>().ExplosionForce / 4, objectCollider.GetComponent<ExplodedObjects>().ExplosionPosition, objectCollider.GetComponent<ExplodedObjects>().ExplosionRadius / 2, 5, objectCollider.GetComponent<ExplodedObjects>().Mode);
+            if (hitRigidbody != null && explodedObjectInfo != null && objectCollider.tag != "playerCar")
+                hitRigidbody.AddExplosionForce(objectCollider.GetComponent<ExplodedObjects>().ExplosionForce / 4, objectCollider.GetComponent<ExplodedObjects>().ExplosionPosition, objectCollider.GetComponent<ExplodedObjects>().ExplosionRadius / 2, 5, objectCollider.GetComponent<ExplodedObjects>().Mode);
 
-            if (rb != null && eo == null && objectCollider.tag == "playerCar") {
-                float ExplosionForceMin = UnityEngine.Random.Range(objectCollider.GetComponent<CarControl>().explosionForceMin, objectCollider.GetComponent<CarControl>().explosionForceMax);
-                float ExplosionRadiusMin = UnityEngine.Random.Range(objectCollider.GetComponent<CarControl>().explosionRadiusMin, objectCollider.GetComponent<CarControl>().explosionRadiusMax);
-                rb.AddExplosionForce(ExplosionForceMin / 20, objectCollider.transform.position, ExplosionRadiusMin / 15, 5, objectCollider.GetComponent<CarControl>().forceMode);
+            if (hitRigidbody != null && explodedObjectInfo == null && objectCollider.tag == "playerCar") {
+                float force = UnityEngine.Random.Range(objectCollider.GetComponent<CarControl>().explosionForceMin, objectCollider.GetComponent<CarControl>().explosionForceMax);
+                float radius = UnityEngine.Random.Range(objectCollider.GetComponent<CarControl>().explosionRadiusMin, objectCollider.GetComponent<CarControl>().explosionRadiusMax);
+                hitRigidbody.AddExplosionForce(force / 20, objectCollider.transform.position, radius / 15, 5, objectCollider.GetComponent<CarControl>().forceMode);
 
             }
 
-            if (rb != null && objectCollider.tag == "Barrel") {
-                float ExplosionForceMin = UnityEngine.Random.Range(200, 500);
-                float ExplosionRadiusMin = UnityEngine.Random.Range(200, 500);
-                rb.AddExplosionForce(ExplosionForceMin, objectCollider.transform.position, ExplosionRadiusMin, 7, ForceMode.Impulse);
+            if (hitRigidbody != null && objectCollider.tag == "Barrel") {
+                float force = UnityEngine.Random.Range(200, 500);
+                float radius = UnityEngine.Random.Range(200, 500);
+                hitRigidbody.AddExplosionForce(force, objectCollider.transform.position, radius, 7, ForceMode.Impulse);
 
             }
         }

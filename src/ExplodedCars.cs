@@ -91,8 +91,8 @@ public class ExplodedCars : ExplodedObjects {
         if (this.transform.localPosition.y < -30) {
             rb.isKinematic = true;
             rb.velocity = Vector3.zero;
-            this.transform.position = new Vector3(gameManager.LastPositionY.x + 5, gameManager.LastPositionY.y + 5, gameManager.LastPositionY.z + 5);
-            gameManager.LastPositionY = this.transform.position;
+            this.transform.position = new Vector3(gameManager.LastFallenPosition.x + 5, gameManager.LastFallenPosition.y + 5, gameManager.LastFallenPosition.z + 5);
+            gameManager.LastFallenPosition = this.transform.position;
             controlPositionY = true;
         }
     }
@@ -187,8 +187,8 @@ public class ExplodedCars : ExplodedObjects {
     #region EXPLOSİON FORCE, EĞER DİĞER BİR OBJEYE ÇARPARSA
 
     private void OnCollisionEnter(Collision collision) {
-        ExplodedBirds ex = collision.gameObject.GetComponent<ExplodedBirds>();
-        if (ex == null && collision.gameObject.tag == "explodedObject" && ExplosionAgainTimer == 0) {
+        ExplodedBirds birdObject = collision.gameObject.GetComponent<ExplodedBirds>();
+        if (birdObject == null && collision.gameObject.tag == "explodedObject" && ExplosionAgainTimer == 0) {
             StartCoroutine(AgainEnabledCollider(collision.gameObject));
             Boom();
         }

@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour
     private int starsCount;
     private float lastExplodedTime;
     private bool destroyRigidbodyGameObject;
-    private Vector3 lastPositionY;
+    private Vector3 lastFallenPosition;
     private GameObject levelObject;
     private GameObject finishStatisticsPanel;
     private float requiredLevelPoints;
@@ -143,16 +143,16 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public Vector3 LastPositionY
+    public Vector3 LastFallenPosition
     {
         get
         {
-            return lastPositionY;
+            return lastFallenPosition;
         }
 
         set
         {
-            lastPositionY = value;
+            lastFallenPosition = value;
         }
     }
 
@@ -228,7 +228,7 @@ public class GameManager : MonoBehaviour
             OnFinishedGame += ChallengeMultiplayerModeFinishPrefsSaved;
         }
 
-        LastPositionY = Vector3.zero;
+        LastFallenPosition = Vector3.zero;
 
         tutorial1 = false;
         tutorial2 = false;

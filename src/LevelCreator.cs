@@ -12,20 +12,20 @@ public class LevelCreator : MonoBehaviour {
 
     private IEnumerator SpawnChildren()
     {
-        var drawMesh = gameObject.GetComponentsInChildren<DrawMesh>();
-        for (int nth = 0; nth < drawMesh.Length; ++nth)
+        var drawMeshes = gameObject.GetComponentsInChildren<DrawMesh>();
+        for (int nth = 0; nth < drawMeshes.Length; ++nth)
         {
-            if (drawMesh[nth].isFlying)
+            if (drawMeshes[nth].isFlying)
             {
-                SetWaypointsPosition(drawMesh[nth].SpawnMesh(), drawMesh[nth]);
+                SetWaypointsPosition(drawMeshes[nth].SpawnMesh(), drawMeshes[nth]);
             }
             else
             {
-                GameObject go = drawMesh[nth].SpawnMesh();
+                GameObject go = drawMeshes[nth].SpawnMesh();
             }
 
-            drawMesh[nth].transform.SetParent(garbage.transform);
-            drawMesh[nth].gameObject.SetActive(false);
+            drawMeshes[nth].transform.SetParent(garbage.transform);
+            drawMeshes[nth].gameObject.SetActive(false);
             yield return new WaitForSeconds(0.12f);
         }
         GameObject.Find("SoundManager").GetComponent<SoundManager>().ChangedScene();

@@ -25,18 +25,18 @@ public class MenuClickManager : MonoBehaviour
     {
         menuClickSoundSource.Play();
 
-        int starsSum = 0;
+        int levelsWithStars = 0;
 
         for (int i = 0; i < 5; i++)
         {
             string grassKey = "Grasslevel" + i + "stars";
             if (ObscuredPrefs.GetInt(grassKey) != 0)
             {
-                starsSum += 1;
+                levelsWithStars += 1;
             }
         }
 
-        if (starsSum < 5)
+        if (levelsWithStars < 5)
         {
             menuOtherObjects[2].SetActive(true);
         }

@@ -17,9 +17,9 @@ public class MenuManager : MonoBehaviour
 
         //Language Event
         Localization.OnLocalizeChanged += LocalizationChanged;
-        int val = PlayerPrefs.GetInt("language");
+        int lang = PlayerPrefs.GetInt("language");
 
-        if (val == 0)
+        if (lang == 0)
         {
             Localization.instance.currentLanguage = "English";
         }
@@ -54,9 +54,9 @@ public class MenuManager : MonoBehaviour
             if (logo == null)
                 return;
 
-            int val = PlayerPrefs.GetInt("language");
+            int lang = PlayerPrefs.GetInt("language");
 
-            if (val == 0)
+            if (lang == 0)
             {
                 logo.sprite = enLogoSprite;
             }

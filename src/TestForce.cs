@@ -4,10 +4,10 @@ public class TestForce : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        Invoke("test", 5);
+        Invoke("Push", 5);
 	}
 	
-    void test()
+    void Push()
     {
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<Rigidbody>().AddForce(transform.right * 1000);

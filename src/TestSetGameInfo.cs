@@ -8,10 +8,10 @@ public class TestSetGameInfo : MonoBehaviour {
 
     public void SetInfo()
     {
-        GameInfo gm = GetComponent<GameInfo>();
-        gm.SelectedGameMode = mode;
-        gm.SelectedLevelRegion = region;
-        gm.SelectedLevel = level;
+        GameInfo gameInfo = GetComponent<GameInfo>();
+        gameInfo.SelectedGameMode = mode;
+        gameInfo.SelectedLevelRegion = region;
+        gameInfo.SelectedLevel = level;
     }
 
 }

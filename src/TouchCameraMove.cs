@@ -12,12 +12,12 @@ public class TouchCameraMove : MonoBehaviour
     [SerializeField] private float perspectiveZoomSpeed = 0.5f;
     private Camera cam;
     private CarControl car;
-    private CameraStopPosition camerastopposition;
+    private CameraStopPosition cameraStopPosition;
     public Transform LastTarget { get; set; }
     private UnityEngine.EventSystems.EventSystem eventSystemInformation;
     public SmoothFollow2D FollowScript { get; set; }
-    private float timer;
-    private float timer2;
+    private float pinchTimer;
+    private float panLockTimer;
     private void Awake()
     {
         AccessGameObject();
@@ -31,16 +31,16 @@ public class TouchCameraMove : MonoBehaviour
         cam = UnityEngine.Camera.main;
         car = UnityEngine.GameObject.FindWithTag("playerCar").GetComponent<CarControl>();
         FollowScript = transform.FindChild("Camera").GetComponent<SmoothFollow2D>();
-        camerastopposition = UnityEngine.GameObject.FindWithTag("platform").GetComponent<CameraStopPosition>();
+        cameraStopPosition = UnityEngine.GameObject.FindWithTag("platform").GetComponent<CameraStopPosition>();
         eventSystemInformation = UnityEngine.EventSystems.EventSystem.current;
         LastTarget = car.transform;
     }
 
     private void SetField()
     {
-        // This starts just below zero, so a lone touch before any pinch never decrements timer2.
-        timer = -0.01f;
-        timer2 = 0;
+        // This starts just below zero, so a lone touch before any pinch never decrements panLockTimer.
+        pinchTimer = -0.01f;
+        panLockTimer = 0;
     }
 
     private void Update()
@@ -148,34 +148,34 @@ public class TouchCameraMove : MonoBehaviour
     /// </summary>
     private void TimerTouchCount0()
     {
-        if(timer > 0)
-            timer = -0.01f;
+        if(pinchTimer > 0)
+            pinchTimer = -0.01f;
 
-        timer2 = 0;
+        panLockTimer = 0;
     }
 
     /// <summary>
-    /// After a pinch, timer2 is 0.3 and drops by one frame's delta only once. In practice,
+    /// After a pinch, panLockTimer is 0.3 and drops by one frame's delta only once. In practice,
     /// one-finger panning stays off until every finger lifts.
     /// </summary>
     private void TimerTouchCount1()
     {
-        if(timer > 0)
+        if(pinchTimer > 0)
         {
-            timer = -0.01f;
-            timer2 -= Time.deltaTime;
+            pinchTimer = -0.01f;
+            panLockTimer -= Time.deltaTime;
         }
 
-        if (timer2 <= 0)
+        if (panLockTimer <= 0)
             TouchCount1();
     }
 
     private void TimerTouchCount2()
     {
-        timer2 = .3f;
+        panLockTimer = .3f;
 
-        if (timer <= .2f)
-            timer += Time.deltaTime;
+        if (pinchTimer <= .2f)
+            pinchTimer += Time.deltaTime;
     }
 
     /// <summary>
@@ -183,24 +183,24 @@ public class TouchCameraMove : MonoBehaviour
     /// </summary>
     private void LimitCameraStopPosition()
     {
-        if (cam.transform.localPosition.x <= camerastopposition.left)
+        if (cam.transform.localPosition.x <= cameraStopPosition.left)
         {
-            cam.transform.localPosition = new Vector3(camerastopposition.left, cam.transform.localPosition.y, cam.transform.localPosition.z);
+            cam.transform.localPosition = new Vector3(cameraStopPosition.left, cam.transform.localPosition.y, cam.transform.localPosition.z);
         }
 
-        if (cam.transform.localPosition.x >= camerastopposition.right)
+        if (cam.transform.localPosition.x >= cameraStopPosition.right)
         {
-            cam.transform.localPosition = new Vector3(camerastopposition.right, cam.transform.localPosition.y, cam.transform.localPosition.z);
+            cam.transform.localPosition = new Vector3(cameraStopPosition.right, cam.transform.localPosition.y, cam.transform.localPosition.z);
         }
 
-        if (cam.transform.localPosition.y <= camerastopposition.down)
+        if (cam.transform.localPosition.y <= cameraStopPosition.down)
         {
-            cam.transform.localPosition = new Vector3(cam.transform.localPosition.x, camerastopposition.down, cam.transform.localPosition.z);
+            cam.transform.localPosition = new Vector3(cam.transform.localPosition.x, cameraStopPosition.down, cam.transform.localPosition.z);
         }
 
-        if (cam.transform.localPosition.y >= camerastopposition.up)
+        if (cam.transform.localPosition.y >= cameraStopPosition.up)
         {
-            cam.transform.localPosition = new Vector3(cam.transform.localPosition.x, camerastopposition.up, cam.transform.localPosition.z);
+            cam.transform.localPosition = new Vector3(cam.transform.localPosition.x, cameraStopPosition.up, cam.transform.localPosition.z);
         }
     }
 }

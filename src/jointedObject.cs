@@ -20,18 +20,18 @@ public class jointedObject : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider collider)
     {
-        int itrCounter = 0;
+        int ownColliderCount = 0;
 
         for (int i = 0; i < ownObjectColliders.Length;i++ )
         {
         if(collider == ownObjectColliders[i])
         {
-                itrCounter++;
+                ownColliderCount++;
         }
         }
         if (collider.gameObject.tag == "playerCar"||collider.gameObject.tag == "explodedObject")
         {
-            if (itrCounter == 0)
+            if (ownColliderCount == 0)
             {
                 gameObject.SetActive(false);
             }
