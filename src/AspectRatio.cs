@@ -8,7 +8,7 @@ public static class AspectRatio
     /// </summary>
     public static Vector2 GetAspectRatio(int x, int y)
     {
-        float ratio = (float)x / (float)y;
+        float ratio = (float)x / y;
 
         int multiplier = 0;
 
@@ -45,7 +45,7 @@ public static class AspectRatio
 
     public static Vector2 GetAspectRatio(int x, int y, bool debug)
     {
-        float ratio = (float)x / (float)y;
+        float ratio = (float)x / y;
 
         int multiplier = 0;
 

@@ -378,12 +378,11 @@ public class CarControl : MonoBehaviour
         entry.callback.AddListener((eventData) => { GasClick(); });
         trigger.triggers.Add(entry);
 
-        EventTrigger eventTrigger = gasButton.GetComponent<EventTrigger>();
         EventTrigger.Entry entry2 = new EventTrigger.Entry();
         entry2.eventID = EventTriggerType.PointerUp;
         entry2.callback.AddListener((eventData) => { ExitGasButton(); });
-        eventTrigger.triggers.Add(entry2);
-        gasButton.GetComponent<EventTrigger>().enabled = false;
+        trigger.triggers.Add(entry2);
+        trigger.enabled = false;
     }
 
     //----------------------------------------------
@@ -586,17 +585,17 @@ public class CarControl : MonoBehaviour
             if(totalIsGrounded>0)
             {
                 windDuringTimer = -1;
-                windParticleGameObject.GetComponent<EllipsoidParticleEmitter>().emit=false;
+                windParticleGameObject.emit=false;
             }
 
             if(windDuringTimer>0 && windDuringTimer < 1.75f && totalIsGrounded==0)
             {
                 WindForCar();
-                windParticleGameObject.GetComponent<EllipsoidParticleEmitter>().emit = true; //grounddan çıkınca dalga efekti başlat
+                windParticleGameObject.emit = true; //grounddan çıkınca dalga efekti başlat
             }
             else
             {
-                windParticleGameObject.GetComponent<EllipsoidParticleEmitter>().emit = false;
+                windParticleGameObject.emit = false;
             }
 
         }

@@ -54,7 +54,7 @@ public class CheckLevelMenu : MonoBehaviour
             string levelName = selectedRegion + "level" + i + "stars";         //----hangi region u oyuncunun (selectedregion) , level numarasını (i+1) ve yıldızlarını(stars)
             ObscuredInt totalLevelStars = ObscuredPrefs.GetInt(levelName);
 
-            for (int j = 0; j < (int)totalLevelStars; j++)                 //yıldızlara gidene kadar for döngüsü               
+            for (int j = 0; j < totalLevelStars; j++)                 //yıldızlara gidene kadar for döngüsü               
             {
                 string starsPath = levelButtonsPanelObject.name + "/" + levelButtonsPanelObject.GetChild(i).name + "/Stars"; //ör LevelsMenu/LevelButtonsPanel/LevelButton/Stars
                 Transform star = levelButtonsPanelObject.parent.FindChild(starsPath);
@@ -66,7 +66,7 @@ public class CheckLevelMenu : MonoBehaviour
                 string previousLevelName = selectedRegion + "level" + (i-1) + "stars"; 
                 ObscuredInt previousLevelStars = ObscuredPrefs.GetInt(previousLevelName);
 
-                if ((int)previousLevelStars==0)
+                if (previousLevelStars==0)
                 {
                     levelButtonsPanelObject.transform.GetChild(i).GetComponent<Button>().interactable = false; //buton tıkalanmaz olsun
                     levelButtonsPanelObject.transform.GetChild(i).GetComponent<LevelButtonClick>().enabled = false;

@@ -55,13 +55,13 @@ public class DrawMesh : MonoBehaviour {
             if(childMeshFilter != null){
                 this.meshFilters.Add(childMeshFilter);
 
-            } else {}
+            }
 
             MeshRenderer childRenderer = obj.transform.GetChild (counter).GetComponent<MeshRenderer> ();
 
             if (childRenderer != null && childMeshFilter != null) {
                 this.materialsList.AddRange (childRenderer.sharedMaterials);
-            } else {}
+            }
 		}
 
         //If this.spawnObject have children

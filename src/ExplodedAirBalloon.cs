@@ -27,7 +27,7 @@ public class ExplodedAirBalloon : ExplodedObjects {
         scoreTextGameObject = this.transform.parent.GetComponentInChildren<TextMesh>().gameObject;
         boomSoundASource = GetComponent<AudioSource>();
 
-        scoreTextMesh = this.GetComponent<Transform>().parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
+        scoreTextMesh = this.transform.parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
         rb = GetComponent<Rigidbody>();
         scoreTextAnim = scoreTextMesh.gameObject.GetComponent<Animator>();
     }
@@ -118,7 +118,7 @@ public class ExplodedAirBalloon : ExplodedObjects {
             var explodedObjectInfo = hit.gameObject.GetComponent<ExplodedObjects>();
 
             if (hitRigidbody != null && explodedObjectInfo != null && hit.tag != "playerCar") {
-                hitRigidbody.AddExplosionForce((hit.GetComponent<ExplodedObjects>().ExplosionForce / 4F), hit.GetComponent<ExplodedObjects>().ExplosionPosition, hit.GetComponent<ExplodedObjects>().ExplosionRadius / 3F, 5.0F, hit.GetComponent<ExplodedObjects>().Mode);
+                hitRigidbody.AddExplosionForce((explodedObjectInfo.ExplosionForce / 4F), explodedObjectInfo.ExplosionPosition, explodedObjectInfo.ExplosionRadius / 3F, 5.0F, explodedObjectInfo.Mode);
             }
             if (hitRigidbody != null && explodedObjectInfo != null && hit.tag == "playerCar") {
                 float force = UnityEngine.Random.Range(hit.GetComponent<CarControl>().explosionForceMin, hit.GetComponent<CarControl>().explosionForceMax);

@@ -19,7 +19,6 @@ public class ExplodedAirPlane : ExplodedObjects {
     private GameInfo gameInfo;
     private Transform otherGameobject;
     private FlyingMovement movementScript;
-    private Rigidbody rb;
     private GameObject scoreTextGameObject;
     private AudioSource boomSoundASource;
     #endregion
@@ -34,8 +33,7 @@ public class ExplodedAirPlane : ExplodedObjects {
         scoreTextGameObject = this.transform.parent.GetComponentInChildren<TextMesh>().gameObject;
         boomSoundASource = GetComponent<AudioSource>();
 
-        scoreTextMesh = this.GetComponent<Transform>().parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
-        base.rb = GetComponent<Rigidbody>();
+        scoreTextMesh = this.transform.parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
         scoreTextAnim = scoreTextMesh.gameObject.GetComponent<Animator>();
     }
     private void Start() {

@@ -23,7 +23,6 @@ public class ExplodedBirds : ExplodedObjects {
     private GameInfo gameInfo;
     private Transform otherGameobject;
     private FlyingMovement movementScript;
-    private Rigidbody rb;
 
     private GameObject scoreTextGameObject;
     private AudioSource boomSoundASource;
@@ -42,8 +41,7 @@ public class ExplodedBirds : ExplodedObjects {
             scoreTextGameObject = transform.parent.GetComponentInChildren<TextMesh>().gameObject;
             boomSoundASource = GetComponent<AudioSource>();
 
-            scoreTextMesh = GetComponent<Transform>().parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
-            base.rb = GetComponent<Rigidbody>();
+            scoreTextMesh = transform.parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
             scoreTextAnim = scoreTextMesh.gameObject.GetComponent<Animator>();
 
     }
@@ -67,7 +65,7 @@ public class ExplodedBirds : ExplodedObjects {
         controlPositionY = false;
 
 
-        scoreTextGameObject.transform.localEulerAngles = new UnityEngine.Vector3(scoreTextGameObject.transform.localEulerAngles.x, (360 - Math.Abs(transform.parent.localEulerAngles.y)), scoreTextGameObject.transform.localEulerAngles.z);
+        scoreTextGameObject.transform.localEulerAngles = new Vector3(scoreTextGameObject.transform.localEulerAngles.x, (360 - Math.Abs(transform.parent.localEulerAngles.y)), scoreTextGameObject.transform.localEulerAngles.z);
 
         scoreTextStartPos = scoreTextMesh.transform.position;
         scoreTextStartColor = scoreTextMesh.GetComponent<MeshRenderer>().material.color;
@@ -213,7 +211,7 @@ public class ExplodedBirds : ExplodedObjects {
 
     private void TimerControlling() {
         if (ExplosionAgainTimer > 0) {
-            ExplosionAgainTimer -= UnityEngine.Time.deltaTime;
+            ExplosionAgainTimer -= Time.deltaTime;
         }
         else {
             ExplosionAgainTimer = 0;

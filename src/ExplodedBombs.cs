@@ -34,7 +34,7 @@ public class ExplodedBombs : ExplodedObjects {
             scoreTextGameObject = transform.parent.GetComponentInChildren<TextMesh>().gameObject;
             boomSoundASource = GetComponent<AudioSource>();
 
-            scoreTextMesh = GetComponent<Transform>().parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
+            scoreTextMesh = transform.parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
 
             rb = GetComponent<Rigidbody>();
             scoreTextAnim = scoreTextMesh.gameObject.GetComponent<Animator>();
@@ -57,7 +57,7 @@ public class ExplodedBombs : ExplodedObjects {
 
         controlPositionY = false;
 
-        scoreTextGameObject.transform.localEulerAngles = new UnityEngine.Vector3(scoreTextGameObject.transform.localEulerAngles.x, (360 - Math.Abs(transform.parent.localEulerAngles.y)), scoreTextGameObject.transform.localEulerAngles.z);
+        scoreTextGameObject.transform.localEulerAngles = new Vector3(scoreTextGameObject.transform.localEulerAngles.x, (360 - Math.Abs(transform.parent.localEulerAngles.y)), scoreTextGameObject.transform.localEulerAngles.z);
 
         scoreTextStartPos = scoreTextMesh.transform.position;
         scoreTextStartColor = scoreTextMesh.GetComponent<MeshRenderer>().material.color;
@@ -146,7 +146,7 @@ public class ExplodedBombs : ExplodedObjects {
             ExplodedObjects explodedObjectInfo = objectCollider.gameObject.GetComponent<ExplodedObjects>();
 
             if (hitRigidbody != null && explodedObjectInfo != null && objectCollider.tag != "playerCar")
-                hitRigidbody.AddExplosionForce(objectCollider.GetComponent<ExplodedObjects>().ExplosionForce / 4, objectCollider.GetComponent<ExplodedObjects>().ExplosionPosition, objectCollider.GetComponent<ExplodedObjects>().ExplosionRadius / 2, 5, objectCollider.GetComponent<ExplodedObjects>().Mode);
+                hitRigidbody.AddExplosionForce(explodedObjectInfo.ExplosionForce / 4, explodedObjectInfo.ExplosionPosition, explodedObjectInfo.ExplosionRadius / 2, 5, explodedObjectInfo.Mode);
 
             if (hitRigidbody != null && explodedObjectInfo == null && objectCollider.tag == "playerCar") {
                 float force = UnityEngine.Random.Range(objectCollider.GetComponent<CarControl>().explosionForceMin, objectCollider.GetComponent<CarControl>().explosionForceMax);
@@ -293,7 +293,7 @@ public class ExplodedBombs : ExplodedObjects {
     #region OBJELERE EXPLOSİON FORCE VERMEK İÇİN GEÇEN ZAMANI KONTROL EDER
     private void TimerControlling() {
         if (ExplosionAgainTimer > 0) {
-            ExplosionAgainTimer -= UnityEngine.Time.deltaTime;
+            ExplosionAgainTimer -= Time.deltaTime;
         }
         else {
             ExplosionAgainTimer = 0;

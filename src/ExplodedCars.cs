@@ -37,7 +37,7 @@ public class ExplodedCars : ExplodedObjects {
             scoreTextGameObject = transform.parent.GetComponentInChildren<TextMesh>().gameObject;
             boomSoundASource = GetComponent<AudioSource>();
 
-            scoreTextMesh = GetComponent<Transform>().parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
+            scoreTextMesh = transform.parent.FindChild("Other/scoreTextParent").FindChild("scoreText").GetComponent<TextMesh>();
             rb = GetComponent<Rigidbody>();
             scoreTextAnim = scoreTextMesh.gameObject.GetComponent<Animator>();
 
@@ -54,7 +54,7 @@ public class ExplodedCars : ExplodedObjects {
 
         controlPositionY = false;
 
-        scoreTextGameObject.transform.localEulerAngles = new UnityEngine.Vector3(scoreTextGameObject.transform.localEulerAngles.x, (360 - Math.Abs(transform.parent.localEulerAngles.y)), scoreTextGameObject.transform.localEulerAngles.z);
+        scoreTextGameObject.transform.localEulerAngles = new Vector3(scoreTextGameObject.transform.localEulerAngles.x, (360 - Math.Abs(transform.parent.localEulerAngles.y)), scoreTextGameObject.transform.localEulerAngles.z);
 
         scoreTextStartPos = scoreTextMesh.transform.position;
         scoreTextStartColor = scoreTextMesh.GetComponent<MeshRenderer>().material.color;
@@ -104,7 +104,7 @@ public class ExplodedCars : ExplodedObjects {
 
     private void TimerControlling() {
         if (ExplosionAgainTimer > 0) {
-            ExplosionAgainTimer -= UnityEngine.Time.deltaTime;
+            ExplosionAgainTimer -= Time.deltaTime;
         }
         else {
             ExplosionAgainTimer = 0;

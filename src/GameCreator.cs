@@ -81,10 +81,8 @@ public class GameCreator : MonoBehaviour {
 
 	private void CreateChallengeSinglePlayer(){
 		StringBuilder levelName = new StringBuilder();
-		int tmpSelectedLevelRegion = UnityEngine.Random.Range(0,3);
-		gameInfo.SelectedLevelRegion = (GameInfo.LevelRegion)tmpSelectedLevelRegion;
-		int tmpSelectedLevel = UnityEngine.Random.Range(0,10);
-		gameInfo.SelectedLevel = tmpSelectedLevel + 1;
+		gameInfo.SelectedLevelRegion = (GameInfo.LevelRegion)UnityEngine.Random.Range(0,3);
+		gameInfo.SelectedLevel = UnityEngine.Random.Range(0,10) + 1;
 		Debug.Log(gameInfo.SelectedLevelRegion + " - " + gameInfo.SelectedLevel);
 		levelName.Append(gameInfo.SelectedLevelRegion.ToString());
 		levelName.Append("Level");
@@ -101,11 +99,9 @@ public class GameCreator : MonoBehaviour {
 		StringBuilder levelName = new StringBuilder();
 		
 		UnityEngine.Random.seed = nextpeerManager.GameId + gameInfo.PlayedGameValue;
-		int tmpSelectedLevelRegion = UnityEngine.Random.Range(0,3);
-		gameInfo.SelectedLevelRegion = (GameInfo.LevelRegion)tmpSelectedLevelRegion;
+		gameInfo.SelectedLevelRegion = (GameInfo.LevelRegion)UnityEngine.Random.Range(0,3);
 		UnityEngine.Random.seed = nextpeerManager.GameId + gameInfo.PlayedGameValue;
-		int tmpSelectedLevel = UnityEngine.Random.Range(0,10);
-		gameInfo.SelectedLevel = tmpSelectedLevel + 1;
+		gameInfo.SelectedLevel = UnityEngine.Random.Range(0,10) + 1;
 		Debug.Log(gameInfo.SelectedLevelRegion + " - " + gameInfo.SelectedLevel);
 		levelName.Append(gameInfo.SelectedLevelRegion.ToString());
 		levelName.Append("Level");

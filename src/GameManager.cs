@@ -356,18 +356,16 @@ public class GameManager : MonoBehaviour
 
     private void LevelModeFinishUI()
     {
-        GameObject levelFinishUIClone = levelFinishUI;
-
-        levelFinishUIClone.SetActive(true);
+        levelFinishUI.SetActive(true);
         blackPanel.SetActive(true);
 
-        Transform stars = levelFinishUIClone.transform.FindChild("Stars");
+        Transform stars = levelFinishUI.transform.FindChild("Stars");
         for (int i = 0; i < starsCount; i++)
         {
             stars.GetChild(i).GetComponent<Image>().sprite = filledStarSprite;
         }
 
-        Text resultText = levelFinishUIClone.transform.FindChild("ResultText").GetComponent<Text>();
+        Text resultText = levelFinishUI.transform.FindChild("ResultText").GetComponent<Text>();
 
         if (starsCount != 0)
         {
@@ -382,14 +380,14 @@ public class GameManager : MonoBehaviour
                 Localization.instance.currentLanguage = "Turkish";
             }
 
-            levelFinishUIClone.GetComponent<AudioSource>().clip = levelFinishAudioClip[1];
-            levelFinishUIClone.GetComponent<AudioSource>().Play();
+            levelFinishUI.GetComponent<AudioSource>().clip = levelFinishAudioClip[1];
+            levelFinishUI.GetComponent<AudioSource>().Play();
         }
         else
         {
             // BUTTONS
-            levelFinishUIClone.transform.FindChild("Buttons/nextLevel").gameObject.SetActive(false);
-            levelFinishUIClone.transform.FindChild("Buttons/statisticsButton").gameObject.SetActive(false);
+            levelFinishUI.transform.FindChild("Buttons/nextLevel").gameObject.SetActive(false);
+            levelFinishUI.transform.FindChild("Buttons/statisticsButton").gameObject.SetActive(false);
 
             // TEXT
             resultText.gameObject.GetComponent<UILocalize>().key = "ID_GameOver";
@@ -403,10 +401,10 @@ public class GameManager : MonoBehaviour
                 Localization.instance.currentLanguage = "Turkish";
             }
 
-            levelFinishUIClone.GetComponent<AudioSource>().clip = levelFinishAudioClip[0];
-            levelFinishUIClone.GetComponent<AudioSource>().Play();
+            levelFinishUI.GetComponent<AudioSource>().clip = levelFinishAudioClip[0];
+            levelFinishUI.GetComponent<AudioSource>().Play();
         }
-        Text scoreValueText = levelFinishUIClone.transform.FindChild("ScorePanel").GetChild(1).GetComponent<Text>();
+        Text scoreValueText = levelFinishUI.transform.FindChild("ScorePanel").GetChild(1).GetComponent<Text>();
         scoreValueText.text = Score.ToString();
 
         WriteGameOverInfo();
@@ -459,13 +457,12 @@ public class GameManager : MonoBehaviour
 
         if (!success)
         {
-            GameObject challengeFinishUIClone = challengeFinishUI;
-            challengeFinishUIClone.SetActive(true);
-            challengeFinishUIClone.GetComponent<AudioSource>().Play();
+            challengeFinishUI.SetActive(true);
+            challengeFinishUI.GetComponent<AudioSource>().Play();
             blackPanel.SetActive(true);
             int highScore = ObscuredPrefs.GetInt("HighScoreChallengeMode");
 
-            Transform infoTexts = challengeFinishUIClone.transform.FindChild("InfoTexts");
+            Transform infoTexts = challengeFinishUI.transform.FindChild("InfoTexts");
             Transform scoreTextPanel = infoTexts.FindChild("ScoreTextPanel");
             scoreTextPanel.FindChild("scoreValueText").GetComponent<Text>().text = Score.ToString();
             scoreTextPanel.FindChild("highScoreValueText").GetComponent<Text>().text = highScore.ToString();
@@ -482,11 +479,10 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            GameObject challengeNextUIClone = challengeNextUI;
-            challengeNextUIClone.SetActive(true);
-            challengeNextUIClone.GetComponent<AudioSource>().Play();
+            challengeNextUI.SetActive(true);
+            challengeNextUI.GetComponent<AudioSource>().Play();
             blackPanel.SetActive(true);
-            challengeNextUIClone.transform.FindChild("earnedScoreValueText").GetComponent<Text>().text = ChallengeScoreThisLevel.ToString();
+            challengeNextUI.transform.FindChild("earnedScoreValueText").GetComponent<Text>().text = ChallengeScoreThisLevel.ToString();
             
             WriteGameOverInfo();
         }
@@ -515,11 +511,10 @@ public class GameManager : MonoBehaviour
     {
         if (!finish)
         {
-            GameObject challengeNextUIClone = challengeNextUI;
-            challengeNextUIClone.SetActive(true);
-            challengeNextUIClone.GetComponent<AudioSource>().Play();
+            challengeNextUI.SetActive(true);
+            challengeNextUI.GetComponent<AudioSource>().Play();
             blackPanel.SetActive(true);
-            challengeNextUIClone.transform.FindChild("earnedScoreValueText").GetComponent<Text>().text = ChallengeScoreThisLevel.ToString();
+            challengeNextUI.transform.FindChild("earnedScoreValueText").GetComponent<Text>().text = ChallengeScoreThisLevel.ToString();
             Nextpeer.ReportScoreForCurrentTournament((uint)(int)Score);
          
             WriteGameOverInfo();

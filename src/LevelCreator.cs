@@ -21,7 +21,7 @@ public class LevelCreator : MonoBehaviour {
             }
             else
             {
-                GameObject go = drawMeshes[nth].SpawnMesh();
+                drawMeshes[nth].SpawnMesh();
             }
 
             drawMeshes[nth].transform.SetParent(garbage.transform);

@@ -28,10 +28,10 @@ public class TouchCameraMove : MonoBehaviour
     {
         // The "playerCar" and "platform" tags and a child named "Camera" must exist. FindWithTag
         // returns null otherwise, and GetComponent then throws in Awake.
-        cam = UnityEngine.Camera.main;
-        car = UnityEngine.GameObject.FindWithTag("playerCar").GetComponent<CarControl>();
+        cam = Camera.main;
+        car = GameObject.FindWithTag("playerCar").GetComponent<CarControl>();
         FollowScript = transform.FindChild("Camera").GetComponent<SmoothFollow2D>();
-        cameraStopPosition = UnityEngine.GameObject.FindWithTag("platform").GetComponent<CameraStopPosition>();
+        cameraStopPosition = GameObject.FindWithTag("platform").GetComponent<CameraStopPosition>();
         eventSystemInformation = UnityEngine.EventSystems.EventSystem.current;
         LastTarget = car.transform;
     }

@@ -125,8 +125,6 @@ public class benzinSistemi : MonoBehaviour {
 
         PlayerPrefs.SetString("sonZaman", DateTime.Now.ToString());
 
-        DateTime zaman1 = Convert.ToDateTime(PlayerPrefs.GetString("sonZaman"));
-
         PlayerPrefs.SetFloat("timer", timer);
 
 
