@@ -91,7 +91,7 @@ public class GameTests : GameTest
         return GameObject.Find("LevelFinish/Stars").transform.Cast<Transform>().Count(s => s.GetComponent<Image>().sprite != null);
     }
 
-    // ---------------------------------------------------------------- job 17
+    // ---------------------------------------------------------------- level set-up
 
     [Fact]
     public void LevelSetUpOfGrass3ShowsItsNumberLoadsGrassLevel3AndPaintsThePlatform()
@@ -141,7 +141,7 @@ public class GameTests : GameTest
         Assert.True(Shown("Snow") && !Shown("LeafRain") && !Shown("WindPanel"));
     }
 
-    // ---------------------------------------------------------------- job 18
+    // ---------------------------------------------------------------- level objects
 
     [Fact]
     public void LevelObjectsSpawnAtTheirMarkersOneEvery012sThenTheCameraStarts()
@@ -181,7 +181,7 @@ public class GameTests : GameTest
         Assert.Equal(5, shown());
     }
 
-    // ---------------------------------------------------------------- job 19
+    // ---------------------------------------------------------------- camera intro
 
     [Fact]
     public void CameraIntroRunsRightToLeftAlongThePlatformThenFollowsTheCarWithTheGasOn()
@@ -209,7 +209,7 @@ public class GameTests : GameTest
         Assert.Equal(-43.5f, Cam.localPosition.z, 3);
     }
 
-    // ---------------------------------------------------------------- job 20
+    // ---------------------------------------------------------------- driving
 
     [Fact]
     public void DrivingWithTheGasGains55PerSecondUpToTheCapAndEasesBackWhenReleased()
@@ -232,7 +232,7 @@ public class GameTests : GameTest
         Assert.InRange(CarBody.velocity.x, 9f, 19f);
     }
 
-    // ---------------------------------------------------------------- job 21
+    // ---------------------------------------------------------------- hitting objects
 
     [Fact]
     public void HittingACarInLevelModeScoresItsPointsShakesTheCameraAndTurnsTheGasOff()
@@ -294,7 +294,7 @@ public class GameTests : GameTest
         Assert.Equal(Vector3.zero, CarBody.velocity);
     }
 
-    // ---------------------------------------------------------------- job 22
+    // ---------------------------------------------------------------- level end
 
     [Fact]
     public void LevelEndAfterTwoOfFourBombsGivesThreeStarsTheWinPanelAndTheStatistics()
@@ -374,7 +374,7 @@ public class GameTests : GameTest
         Assert.False(Shown("LevelFinish"));
     }
 
-    // ---------------------------------------------------------------- jobs 23, 24
+    // ---------------------------------------------------------------- challenge end and rounds
 
     // The level's bomb gives 1000 (10 in a challenge) and its car, not hit, adds to the required points.
     static void OneBomb(int car = 0)
@@ -475,7 +475,7 @@ public class GameTests : GameTest
         Assert.Equal(0, (int)Info.TemporaryScore);
     }
 
-    // ---------------------------------------------------------------- job 25
+    // ---------------------------------------------------------------- pause
 
     static System.Collections.Generic.List<AudioSource> Sources { get { return GameObject.Find("SoundManager").GetComponent<SoundManager>().allAudioSourceThisScene; } }
 
@@ -551,7 +551,7 @@ public class GameTests : GameTest
         Assert.False(Shown("PauseMenu"));
     }
 
-    // ---------------------------------------------------------------- job 26
+    // ---------------------------------------------------------------- finish menu
 
     static FinishMenuManager LevelFinish { get { return Get<FinishMenuManager>("Canvas/LevelFinish"); } }
 
@@ -603,7 +603,7 @@ public class GameTests : GameTest
         Assert.Equal("Menu", Application.loadedLevelName);
     }
 
-    // ---------------------------------------------------------------- job 27
+    // ---------------------------------------------------------------- tutorial
 
     [Fact]
     public void TutorialOnGrass1ShowsTwoHintsEachStoppingTimeUntilItsButtonAndNoneElsewhere()
@@ -628,7 +628,7 @@ public class GameTests : GameTest
         Assert.False(Shown("Tutorial0"));
     }
 
-    // ---------------------------------------------------------------- job 28
+    // ---------------------------------------------------------------- camera by touch
 
     static Touch Finger(float x, float dx = 0) { return new Touch { position = new Vector2(x, 500), deltaPosition = new Vector2(dx, 0) }; }
 
@@ -678,7 +678,7 @@ public class GameTests : GameTest
         Assert.False(shake.Shake);
     }
 
-    // ---------------------------------------------------------------- job 29
+    // ---------------------------------------------------------------- car events
 
     [Fact]
     public void CarInTheWaterSplashesFadesItsEngineWeighs550AndEndsTheGame3sLater()

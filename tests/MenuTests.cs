@@ -49,7 +49,7 @@ public class MenuTests : GameTest
         Assert.All(button.transform.Cast<Transform>(), c => Assert.Equal(!locked, c.gameObject.activeSelf));
     }
 
-    // ---------------------------------------------------------------- jobs
+    // ---------------------------------------------------------------- menu screens
 
     [Fact]
     public void PlayLevelDrivesTheCarOffThenShowsTheRegionMenuAndHidesTheMovingObjects()
