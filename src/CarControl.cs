@@ -57,7 +57,7 @@ public class CarControl : MonoBehaviour
     [SerializeField]
     private Material[] carMaterials;
 
-    private Vector3 rbVC;
+    private Vector3 rbVelocity;
     private Vector3 randomForcePosition;
     private Vector3 lastCarPosition;
 
@@ -318,9 +318,9 @@ public class CarControl : MonoBehaviour
     private void ApplyDrive()
     {
         thrustTorque = car.torque;
-        rbVC = rb.velocity;
-        rbVC.x += 5.5f * Time.deltaTime;
-        rb.velocity = rbVC;
+        rbVelocity = rb.velocity;
+        rbVelocity.x += 5.5f * Time.deltaTime;
+        rb.velocity = rbVelocity;
 
 
         for (int i = 0; i < wheelColliders.Length; i++)
@@ -336,9 +336,9 @@ public class CarControl : MonoBehaviour
         {
             if (rb.velocity.x > car.lowestVelocitySpeed)
             {
-                rbVC = rb.velocity;
-                rbVC.x = Mathf.Lerp(rbVC.x, car.lowestVelocitySpeed, Time.deltaTime / 4);
-                rb.velocity = rbVC;
+                rbVelocity = rb.velocity;
+                rbVelocity.x = Mathf.Lerp(rbVelocity.x, car.lowestVelocitySpeed, Time.deltaTime / 4);
+                rb.velocity = rbVelocity;
             }
 
 
@@ -347,17 +347,17 @@ public class CarControl : MonoBehaviour
 
     private void SetStartSpeed() //Velocity bir şeyin ya da nesnenin hızını etkiliyo, arabanın başlangıç hızı
     {
-        rbVC = rb.velocity;
-        rbVC.x = car.startVelocitySpeed;
-        rb.velocity = rbVC;
+        rbVelocity = rb.velocity;
+        rbVelocity.x = car.startVelocitySpeed;
+        rb.velocity = rbVelocity;
     }
     private void LimitSpeed()                                   //bu fonksiyon arabanın hızın sınırlandırır, en fazla kaça giderse artık gitmemesi lazım onu belirler
     {
         if (rb.velocity.x >= car.maxVelocitySpeed)
         {
-            rbVC = rb.velocity;
-            rbVC.x = car.maxVelocitySpeed;
-            rb.velocity = rbVC;
+            rbVelocity = rb.velocity;
+            rbVelocity.x = car.maxVelocitySpeed;
+            rb.velocity = rbVelocity;
         }
 
         if (rb.velocity.x < car.lowestVelocitySpeed && !gasClicking)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class FlyingMovement : MonoBehaviour {
 	private Transform[] waypoints;
-	private int currentWaypointNu;
+	private int currentWaypointIndex;
 	public float speed;
 
 	private Vector3 relativePos;
@@ -16,7 +16,7 @@ public class FlyingMovement : MonoBehaviour {
 	private void Update () {
 		transform.Translate(Vector3.forward * Time.deltaTime * speed);
 
-		relativePos = waypoints[currentWaypointNu].position - transform.position;
+		relativePos = waypoints[currentWaypointIndex].position - transform.position;
 		rotation = Quaternion.LookRotation(relativePos);
 		transform.rotation = Quaternion.Slerp(transform.rotation,rotation,Time.deltaTime * 5);
 
@@ -38,21 +38,21 @@ public class FlyingMovement : MonoBehaviour {
 			if(i != 0){
 				for (int j = 0; j < i; j++) {
 					if(distances[i] > distances[j]){
-						currentWaypointNu = i;
+						currentWaypointIndex = i;
 					}
 				}
 			}else if(i == 0){
-				currentWaypointNu = i;
+				currentWaypointIndex = i;
 			}
 		}	
 	}
 
 	private void WaypointControlling(){
-		if(Vector3.Distance(transform.position,waypoints[currentWaypointNu].position) < 0.2f){
-			if(currentWaypointNu == waypoints.Length - 1){
-				currentWaypointNu = 0;
+		if(Vector3.Distance(transform.position,waypoints[currentWaypointIndex].position) < 0.2f){
+			if(currentWaypointIndex == waypoints.Length - 1){
+				currentWaypointIndex = 0;
 			}else{
-				currentWaypointNu = 1;
+				currentWaypointIndex = 1;
 			}
 		}
 	}

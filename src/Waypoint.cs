@@ -26,14 +26,14 @@ public class Waypoint : MonoBehaviour
         wayPoints = gameObject.GetComponentInChildren<Transform>();
 
         // Enumerating a Transform visits its direct children only.
-        foreach (Transform position in wayPoints)
+        foreach (Transform waypoint in wayPoints)
         {
             Gizmos.color = Color.red;
-            Gizmos.DrawSphere(position.transform.position, 1f);
+            Gizmos.DrawSphere(waypoint.transform.position, 1f);
 
-            Gizmos.DrawLine(position.position, lastPos);
+            Gizmos.DrawLine(waypoint.position, lastPos);
 
-            lastPos = position.position;
+            lastPos = waypoint.position;
         }
     }
     /// <summary>

@@ -10,7 +10,7 @@ public class ayarlarKontrol : MonoBehaviour {
 
     public Sprite[] acikKapaliSprite, panelSprite;
 
-    Vector2 pos1, pos2;
+    Vector2 muzikSwitchPos, sesSwitchPos;
 
     public Color aktif, deaktif;
 
@@ -22,8 +22,8 @@ public class ayarlarKontrol : MonoBehaviour {
 
         panelOBJ = transform.GetChild(1).transform;
 
-        pos1 = panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition;
-        pos2 = panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition;
+        muzikSwitchPos = panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition;
+        sesSwitchPos = panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition;
 	}
 
 	// Update is called once per frame
@@ -36,13 +36,13 @@ public class ayarlarKontrol : MonoBehaviour {
 
             panelOBJ.transform.GetChild(0).GetComponent<Image>().sprite = panelSprite[0];
             panelOBJ.transform.GetChild(0).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[0];
-            pos1.x = -75;
-            panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition = pos1;
+            muzikSwitchPos.x = -75;
+            panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition = muzikSwitchPos;
         } if(sesPrefs == 0){
             panelOBJ.transform.GetChild(1).GetComponent<Image>().sprite = panelSprite[0];
             panelOBJ.transform.GetChild(1).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[0];
-            pos2.x = -75;
-            panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition = pos2;
+            sesSwitchPos.x = -75;
+            panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition = sesSwitchPos;
         }
 
         if (muzikPrefs == 1)
@@ -50,15 +50,15 @@ public class ayarlarKontrol : MonoBehaviour {
 
             panelOBJ.transform.GetChild(0).GetComponent<Image>().sprite = panelSprite[1];
             panelOBJ.transform.GetChild(0).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[1];
-            pos1.x = 75;
-            panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition = pos1;
+            muzikSwitchPos.x = 75;
+            panelOBJ.transform.GetChild(0).GetChild(0).transform.localPosition = muzikSwitchPos;
         }
         if (sesPrefs == 1) {
 
             panelOBJ.transform.GetChild(1).GetComponent<Image>().sprite = panelSprite[1];
             panelOBJ.transform.GetChild(1).GetChild(0).GetComponent<Button>().image.sprite = acikKapaliSprite[1];
-            pos2.x = 75;
-            panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition = pos2;
+            sesSwitchPos.x = 75;
+            panelOBJ.transform.GetChild(1).GetChild(0).transform.localPosition = sesSwitchPos;
         }
 
         if(PlayerPrefs.GetInt("birim") == 0){
